@@ -1,0 +1,16 @@
+namespace Zenlelix.IdupeFinder.Domain.Application
+{
+  /// <summary>
+  /// Name, title and version of the running program.
+  /// </summary>
+  public class CProgram : IProgram
+  {
+    #region Public three properties
+
+    public string Name { get; set; }
+    public string Title { get; set; }
+    public string Version { get; set; }
+
+    #endregion Public three properties
+  }
+}

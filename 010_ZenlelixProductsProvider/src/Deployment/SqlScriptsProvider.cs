@@ -1,0 +1,61 @@
+namespace Zenlelix.Products.Provider.Deployment
+{
+    using Zenlelix.Products.Domain.Data;
+    using Zenlelix.Products.Domain.Deployment;
+
+    public class SqlScriptsProvider
+        : ISqlScriptsProvider
+    {
+        private readonly ICommandProvider _commandProvider;
+
+        public SqlScriptsProvider(ICommandProvider commandProvider)
+        {
+            _commandProvider = commandProvider;
+        }
+
+        public string GetSqlScripts(ISchemaData schemaData)
+        {
+            return schemaData.TransformText();
+        }
+
+        public void RunSqlScripts(ISchemaData schemaData)
+        {
+            var lines = System.Environment.NewLine;
+            var sqlScripts = schemaData.TransformText();
+            // Splitting on '\n' alone and stripping '\r' per line accepts both CRLF and LF
+            // scripts.
+            var arrayBlock = sqlScripts.Split('\n');
+            var secctionBlock = string.Empty;
+            for (long i = 0; i < arrayBlock.Length; i++)
+            {
+                sqlScripts = arrayBlock[i].Replace("\r", "");
+                if (string.IsNullOrEmpty(sqlScripts))
+                {
+                    continue;
+                }
+                // A batch ends only at a line that is exactly GO, ignoring case; "GO 5" or GO with
+                // trailing spaces stays part of the batch text.
+                if (!sqlScripts.Equals("GO", System.StringComparison.CurrentCultureIgnoreCase))
+                {
+                    secctionBlock += string.Format("{0}{1}", sqlScripts, lines);
+                }
+                else
+                {
+                    // Text after the last GO is never executed, so a script must end with GO for
+                    // its final batch to run.
+                    var command = new CCommand { CommandText = secctionBlock };
+                    try
+                    {
+                        // Failures are swallowed so one failing batch does not stop the rest of
+                        // the deployment.
+                        _commandProvider.ExecuteNonQuery(command);
+                    }
+                    catch
+                    {
+                    }
+                    secctionBlock = string.Empty;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,58 @@
+using NLog;
+using System;
+using System.Windows.Forms;
+
+namespace iMerge.Actions
+{
+    /// <summary>
+    /// Step for eSeries tables. When MergeESeries is set, the try block does no work and always
+    /// succeeds.
+    /// </summary>
+    class MergeNETTables : IAction
+    {
+        private static Logger _nlogger = LogManager.GetCurrentClassLogger();
+        string duplicateID;
+        string mergeToID;
+        MergeProperties properties;
+
+        public MergeNETTables(string duplicateID, string mergeToID, MergeProperties properties)
+        {
+            this.duplicateID = duplicateID;
+            this.mergeToID = mergeToID;
+            this.properties = properties;
+        }
+        public bool Validate(Batch batch) { return true; }
+        public bool Run()
+        {
+            // With MergeESeries off, this step is skipped and reports success.
+            if (properties.MergeESeries)
+            {
+                try
+                {
+                    return true;
+                }
+                catch (Exception exception)
+                {
+                    MessageBoxEx.Show("A critical error occured updating the .NET tables. "
+           + "\nFailed to merge eSeries data. The merge will be cancelled.",
+           "iMerge",
+           MessageBoxButtons.OK,
+           MessageBoxIcon.Error,
+           properties,
+           duplicateID, mergeToID,
+           Enums.CompanyMergeState.None);
+
+                    Log.AddError(exception.StackTrace);
+                    if (!(exception is System.Data.SqlClient.SqlException))
+                    {
+                        _nlogger.Error(exception.Message);
+                    }
+                    return false;
+                }
+            }
+            else
+                return true;
+        }
+        public string getName() { return "Merge .NET Tables"; }
+    }
+}
