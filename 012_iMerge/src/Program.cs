@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Zenlelix.Common.Windows;
 using Zenlelix.IdupeFinder.Application;
 using Zenlelix.IdupeFinder.Application.Setup;
-using Zenlelix.IdupeFinder.Common.Main;
 using ZENLELIX.Core;
 using ZENLELIX.Core.Windows.Login;
 using ZENLELIX.Core.Windows.Licensing;

@@ -1,4 +1,3 @@
-using ZENLELIX.Core.Enumerations;
 using ZENLELIX.Core.Licensing;
 using System;
 using System.Diagnostics;

@@ -321,7 +321,7 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 			var duplicateRecordCheckFormula = this.textBoxDuplicateRecordCheckFormula.Text;
 			var duplicateRecordFilterFormula = this.textBoxDuplicateRecordFilterFormula.Text;
 			var checkForForeignCharacters = this.checkBoxCheckForForeignCharacters.Checked ? "Y" : "N";
-			IProfile profile = new Zenlelix.IdupeFinder.Domain.Settings.CProfile
+			var profile = new Zenlelix.IdupeFinder.Domain.Settings.CProfile
 							   {
 								   Name = this.comboBoxProfile.Text,
 								   Settings = new CSettings
@@ -1083,7 +1083,7 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 				return false;
 			}
 
-			if (!this._formulaInfoProvider.IsValidFindListFields(this.textBoxFindListFields.Text, out errorMessage))
+			if (!this._formulaInfoProvider.IsValidFindListFields(this.textBoxFindListFields.Text, ref errorMessage))
 			{
 				MessageBox.Show(this, errorMessage, "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				this.MakePanelProfileDetailsExpanded();
@@ -1101,7 +1101,7 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 				return false;
 			}
 
-			if (!this._formulaInfoProvider.IsValidDuplicateRecordCheckFormula(this.textBoxDuplicateRecordCheckFormula.Text, out errorMessage))
+			if (!this._formulaInfoProvider.IsValidDuplicateRecordCheckFormula(this.textBoxDuplicateRecordCheckFormula.Text, ref errorMessage))
 			{
 				MessageBox.Show(this, errorMessage, "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				this.MakePanelProfileDetailsExpanded();
@@ -1110,7 +1110,7 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 				return false;
 			}
 
-			if (!this._formulaInfoProvider.IsValidDuplicateRecordFilterFormula(this.textBoxDuplicateRecordFilterFormula.Text, out errorMessage))
+			if (!this._formulaInfoProvider.IsValidDuplicateRecordFilterFormula(this.textBoxDuplicateRecordFilterFormula.Text, ref errorMessage))
 			{
 				MessageBox.Show(this, errorMessage, "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				this.MakePanelProfileDetailsExpanded();
@@ -1408,7 +1408,7 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 					if (priorityPreference.IsEnabled)
 					{
 						priorityDate = priorityPreference.Date;
-						if (priorityPreference.DateReference == EPriorityDateReference.LastXDays)
+						if (priorityPreference.DateReference == EPriorityDateReference.FixedDays)
 							priorityDate = DateTime.Today.AddDays(priorityPreference.Days * -1);
 
 						// The tree always has three priority nodes under the root, in this order.

@@ -43,7 +43,7 @@ namespace Zenlelix.IdupeFinder.Provider.Application
             EPriorityDateReference dateReference;
             if (!Enum.TryParse(CRegistry.GetSetting(_registryPath, "DateReference"), out dateReference))
             {
-                dateReference = EPriorityDateReference.Add;
+                dateReference = EPriorityDateReference.FixedDays;
             }
 
             return new CPriorityPreference

@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Windows.Forms;
-using ZENLELIX.BLL;
 using iMerge.Enums;
-using Zenlelix.IDupeFinder.Domain;
 using NLog;
-using MessageBoxEx = ZENLELIX.Core.Windows.MessageBoxEx;
 
 namespace iMerge.Actions
 {

@@ -21,7 +21,7 @@ namespace iMerge.Actions
 
         #endregion
 
-        public bool Validate(ZENLELIX.BLL.Batch batch)
+        public bool Validate(Batch batch)
         {
             return true;
         }
@@ -42,7 +42,7 @@ namespace iMerge.Actions
             }
             catch (Exception ex)
             {
-                ZENLELIX.Core.Windows.MessageBoxEx.Show(
+                MessageBoxEx.Show(
                     string.Format("An error was encountered while executing {0}. The merge will be cancelled.\n\n", getName()),
                     "iMerge",
                     System.Windows.Forms.MessageBoxButtons.OK,

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using iMerge.Enums;
 using NLog;
-using MessageBoxEx = ZENLELIX.Core.Windows.MessageBoxEx;
 
 namespace iMerge.Actions
 {
@@ -39,7 +38,7 @@ namespace iMerge.Actions
         /// The kept address and the order list are gathered here, before any change is made. Run
         /// depends on Validate having succeeded.
         /// </summary>
-        public bool Validate(ZENLELIX.BLL.Batch batch)
+        public bool Validate(Batch batch)
         {
             try
             {

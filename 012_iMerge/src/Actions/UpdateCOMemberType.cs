@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using iMerge.Enums;
 using NLog;
-using MessageBoxEx = ZENLELIX.Core.Windows.MessageBoxEx;
 
 namespace iMerge.Actions
 {
@@ -38,7 +37,7 @@ namespace iMerge.Actions
 
         #region IAction Members
 
-        public bool Validate(ZENLELIX.BLL.Batch batch)
+        public bool Validate(Batch batch)
         {
             try
             {

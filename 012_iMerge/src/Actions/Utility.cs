@@ -756,7 +756,7 @@ namespace iMerge.Actions
         /// </summary>
         public static IErrorReporterService GetWCFChannel()
         {
-            string syncAddress = "http://report.errorservice.example/ProductsErrorReporterService/ErrorReporterService.svc";
+            string syncAddress = System.Configuration.ConfigurationManager.AppSettings["ErrorReporterServiceUrl"];
 
             if (syncAddress == null)
                 throw new Exception("Sync is not enabled.");

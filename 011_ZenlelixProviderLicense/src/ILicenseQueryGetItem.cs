@@ -1,0 +1,9 @@
+using Zenlelix.Domain.Data;
+
+namespace Zenlelix.Provider.License
+{
+    public interface ILicenseQueryGetItem : IDbQuery
+    {
+        string ParameterName { get; set; }
+    }
+}

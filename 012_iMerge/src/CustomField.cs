@@ -1,0 +1,9 @@
+namespace iMerge
+{
+    /// <summary>
+    /// An element of MergeProperties.CustomMergeFields.
+    /// </summary>
+    public class CustomField
+    {
+    }
+}
