@@ -1,12 +1,13 @@
 using NLog;
 using System;
+using System.Data.SqlClient;
 using System.Windows.Forms;
 
 namespace iMerge.Actions
 {
     /// <summary>
-    /// Step for eSeries tables. When MergeESeries is set, the try block does no work and always
-    /// succeeds.
+    /// Step for eSeries tables. When MergeESeries is set, the duplicate's web account is merged
+    /// into the kept record's by the installed zenlelix_sp_MergeWebAccount.
     /// </summary>
     class MergeNETTables : IAction
     {
@@ -29,6 +30,8 @@ namespace iMerge.Actions
             {
                 try
                 {
+                    SQL.SQLQuery("EXEC dbo.zenlelix_sp_MergeWebAccount @DuplicateID, @MergeToID",
+                        new[] { new SqlParameter("@DuplicateID", duplicateID), new SqlParameter("@MergeToID", mergeToID) });
                     return true;
                 }
                 catch (Exception exception)

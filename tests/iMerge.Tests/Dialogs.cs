@@ -1,0 +1,62 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+
+namespace iMerge.Tests
+{
+    /// <summary>
+    /// Answers the modal windows the code under test opens, as a user would: message boxes get the
+    /// next of the given answers (then OK/Yes), the sa sign-in is accepted as it is filled in
+    /// ("sa"). What each message box said is kept in Messages.
+    /// </summary>
+    public sealed class Dialogs : IDisposable
+    {
+        private readonly Queue<string> _answers;
+        private readonly Timer _timer = new Timer { Interval = 50 };
+        public readonly List<string> Messages = new List<string>();
+        public Func<Form, bool> Handler;
+        private readonly HashSet<Form> _answered = new HashSet<Form>();
+
+        public Dialogs(params string[] answers)
+        {
+            _answers = new Queue<string>(answers);
+            _timer.Tick += (sender, e) => Answer();
+            _timer.Start();
+        }
+
+        private void Answer()
+        {
+            foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
+            {
+                if (!_answered.Add(form)) continue;
+                if (Handler != null && Handler(form)) continue;
+                var text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                if (text != null)
+                {
+                    Messages.Add((string)text.GetValue(form));
+                    var answer = _answers.Count > 0 ? _answers.Dequeue() : null;
+                    var buttons = form.Controls.OfType<Button>().ToList();
+                    var button = buttons.FirstOrDefault(b => b.Text.Replace("&", "") == answer)
+                                 ?? buttons.FirstOrDefault(b => b.Text.Replace("&", "") == "OK" || b.Text.Replace("&", "") == "Yes")
+                                 ?? buttons.First();
+                    button.PerformClick();
+                }
+                else if (form is InstallStoredProcForm)
+                {
+                    Field<Button>(form, "bnOK").PerformClick();
+                }
+            }
+        }
+
+        public static T Field<T>(object owner, string name) =>
+            (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+
+        public void Dispose()
+        {
+            _timer.Stop();
+            _timer.Dispose();
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using Xunit;
+using Zenlelix.IdupeFinder.Application.Setup;
+
+namespace iMerge.Tests
+{
+    public class StartUpTests : IClassFixture<SqlServerFixture>
+    {
+        private readonly SqlServerFixture _db;
+
+        public StartUpTests(SqlServerFixture db)
+        {
+            _db = db;
+        }
+
+        internal static iMergeForm Open(SqlServerFixture db, string user = "MANAGER", Dialogs dialogs = null)
+        {
+            iMergeInitialize._superConnectionString = "";
+            Imerge.ConnectionString = db.ConnectionString;
+            using (var answers = dialogs == null ? new Dialogs() : null)
+                return new iMergeForm(db.ConnectionString, null, user, false);
+        }
+
+        [Fact]
+        public void StartUpPreparesTheDatabase()
+        {
+            using (var dialogs = new Dialogs("OK"))
+            using (var form = Open(_db, dialogs: dialogs))
+            {
+                Assert.False(form.IsDisposed, string.Join("\n", dialogs.Messages));
+                Assert.Equal(3L, _db.Scalar("SELECT COUNT(*) FROM sysobjects WHERE type = 'U' AND name IN ('zenlelix_AMM_AdditionalFields', 'zenlelix_MergedRecords', 'zenlelix_iMerge_DuplicateFinder')") is int n ? (long)n : -1);
+                Assert.Equal("4.2.1.0", _db.Scalar("SELECT ShortValue FROM System_Params WHERE ParameterName = 'ZENLELIX.iMerge.zenlelix_sp_iMerge_UpdateTrans'"));
+                Assert.Equal("4.1.23", _db.Scalar("SELECT ShortValue FROM System_Params WHERE ParameterName = 'ZENLELIX.iMerge.zenlelix_sp_MergeWebAccount'"));
+                Assert.Equal("4.4.3.0", _db.Scalar("SELECT ShortValue FROM System_Params WHERE ParameterName = 'ZENLELIX.iMerge.zenlelix_sp_iMerge_UpdateCommunications'"));
+                Assert.Equal(3, _db.Query("SELECT name FROM sys.procedures").Rows.Count);
+                Assert.Equal(System.Windows.Forms.Application.ProductVersion, _db.Scalar("SELECT ShortValue FROM System_Params WHERE ParameterName = 'ZENLELIX.iMerge.Version'"));
+                Assert.Equal(15, _db.Scalar("SELECT COUNT(*) FROM sys.database_permissions WHERE OBJECT_NAME(major_id) IN ('EventGuest','EventRegistrant','EventRegistrationAnswer')"));
+            }
+        }
+    }
+}
