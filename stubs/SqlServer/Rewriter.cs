@@ -292,6 +292,22 @@ public class Rewriter : TSqlFragmentVisitor
         }
     }
 
+    /// <summary>SQLite takes no parentheses around the parts of a UNION or INTERSECT.</summary>
+    public override void ExplicitVisit(BinaryQueryExpression node)
+    {
+        base.ExplicitVisit(node);
+        foreach (var part in new[] { node.FirstQueryExpression, node.SecondQueryExpression })
+            if (part is QueryParenthesisExpression parenthesis)
+                Override(parenthesis, () => Emit(parenthesis.QueryExpression));
+    }
+
+    public override void ExplicitVisit(SelectStatement node)
+    {
+        base.ExplicitVisit(node);
+        if (node.QueryExpression is QueryParenthesisExpression parenthesis)
+            Override(parenthesis, () => Emit(parenthesis.QueryExpression));
+    }
+
     public override void ExplicitVisit(SelectScalarExpression node)
     {
         base.ExplicitVisit(node);

@@ -1,0 +1,59 @@
+using System.Windows.Forms;
+using Xunit;
+
+namespace iMerge.Tests
+{
+    public class MergeTests : IClassFixture<SqlServerFixture>
+    {
+        private readonly SqlServerFixture _db;
+
+        public MergeTests(SqlServerFixture db)
+        {
+            _db = db;
+        }
+
+        private static void Merge(iMergeForm form, string duplicateId, string mergeToId)
+        {
+            form.Show();
+            Dialogs.Field<TextBox>(form, "textBoxDuplicateId").Text = duplicateId;
+            Dialogs.Field<TextBox>(form, "textBoxMergeToId").Text = mergeToId;
+            Dialogs.Field<Button>(form, "buttonMerge").PerformClick();
+        }
+
+        private static string DetailedLog()
+        {
+            Log.PrintMessages();
+            return System.IO.File.ReadAllText(System.IO.Path.GetTempPath() + "\\\\ZENLELIX-imerge.txt");
+        }
+
+        [Fact]
+        public void MergeMovesTheDuplicatesRowsAndDeletesIt()
+        {
+            _db.Execute(@"
+INSERT Name (ID, FULL_NAME, LAST_FIRST, MEMBER_TYPE, STATUS, COMPANY_RECORD, CO_ID) VALUES ('101', 'Ann Smith', 'Smith, Ann', 'M', 'A', 0, '')
+INSERT Name (ID, FULL_NAME, LAST_FIRST, MEMBER_TYPE, STATUS, COMPANY_RECORD, CO_ID) VALUES ('102', 'Ann Smith', 'Smith, Ann', 'M', 'A', 0, '')
+INSERT Activity (SEQN, ID) VALUES (1, '102')
+INSERT Orders (ORDER_NUMBER, ST_ID, BT_ID) VALUES (1000, '102', '102')
+INSERT Trans (TRANS_NUMBER, BT_ID, ST_ID) VALUES (1, '102', '102')
+INSERT CommunicationPreference (ID, COMMUNICATION_TYPE, OPT_IN) VALUES ('101', 'EMAIL', 1)
+INSERT CommunicationPreference (ID, COMMUNICATION_TYPE, OPT_IN) VALUES ('102', 'EMAIL', 0)
+INSERT CommunicationPreference (ID, COMMUNICATION_TYPE, OPT_IN) VALUES ('102', 'MAIL', 1)");
+            using (var dialogs = new Dialogs("OK"))
+            using (var form = StartUpTests.Open(_db, dialogs: dialogs))
+            {
+                Dialogs.Field<CheckBox>(form, "checkBoxDeleteNameInformation").Checked = true;
+                Merge(form, "102", "101");
+
+                var log = string.Join("\n", dialogs.Messages) + "\n" + DetailedLog();
+                Assert.True(0 == (int)_db.Scalar("SELECT COUNT(*) FROM Name WHERE ID = '102'"), log);
+                Assert.Equal("101", _db.Scalar("SELECT ID FROM Activity WHERE SEQN = 1"));
+                Assert.Equal("101", _db.Scalar("SELECT ST_ID FROM Orders"));
+                Assert.Equal("101", _db.Scalar("SELECT BT_ID FROM Trans"));
+                Assert.Equal(2, _db.Scalar("SELECT COUNT(*) FROM CommunicationPreference WHERE ID = '101'"));
+                Assert.Equal(0, _db.Scalar("SELECT COUNT(*) FROM CommunicationPreference WHERE ID = '102'"));
+                Assert.Equal(1, _db.Scalar("SELECT COUNT(*) FROM zenlelix_MergedRecords WHERE DuplicateID = '102' AND MergeToID = '101' AND UserName = 'MANAGER'"));
+                Assert.True((int)_db.Scalar("SELECT COUNT(*) FROM Name_Log WHERE ID = '101'") > 0);
+            }
+        }
+    }
+}
