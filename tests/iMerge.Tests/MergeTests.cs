@@ -26,6 +26,59 @@ namespace iMerge.Tests
             return System.IO.File.ReadAllText(System.IO.Path.GetTempPath() + "\\\\ZENLELIX-imerge.txt");
         }
 
+        private void AddName(string id, string name = "Ann Smith")
+        {
+            _db.Execute($"INSERT Name (ID, FULL_NAME, LAST_FIRST, MEMBER_TYPE, STATUS, COMPANY_RECORD, CO_ID) VALUES ('{id}', '{name}', '{name}', 'M', 'A', 0, '')");
+        }
+
+        [Theory]
+        [InlineData("401", "401", "The merge ID and duplicate ID are identical.")]
+        [InlineData("402", "499", "There is not a record for the mergeTo id 499")]
+        [InlineData("403", "404", "is a Known Non-Duplicate ID")]
+        public void RefusedMergeChangesNothing(string duplicateId, string mergeToId, string reason)
+        {
+            AddName(duplicateId);
+            if (mergeToId != duplicateId && mergeToId != "499") AddName(mergeToId);
+            _db.Execute($"INSERT Activity (SEQN, ID) VALUES ({duplicateId}, '{duplicateId}')");
+            using (var dialogs = new Dialogs("OK"))
+            using (var form = StartUpTests.Open(_db, dialogs: dialogs))
+            {
+                _db.Execute("IF NOT EXISTS (SELECT 1 FROM zenlelix_iMerge_DuplicateFinder WHERE CODE = '403,404') INSERT zenlelix_iMerge_DuplicateFinder (TABLE_NAME, CODE, SUBSTITUTE, DESCRIPTION) VALUES ('CSICONFIG/IDUPEFINDER/IGNLST', '403,404', '403', '404')");
+                Merge(form, duplicateId, mergeToId);
+
+                Assert.Contains(dialogs.Messages, m => m.Contains(reason));
+                Assert.Equal(1, _db.Scalar($"SELECT COUNT(*) FROM Name WHERE ID = '{duplicateId}'"));
+                Assert.Equal(duplicateId, _db.Scalar($"SELECT ID FROM Activity WHERE SEQN = {duplicateId}"));
+                Assert.Equal(0, _db.Scalar($"SELECT COUNT(*) FROM zenlelix_MergedRecords WHERE DuplicateID = '{duplicateId}'"));
+            }
+        }
+
+        [Fact]
+        public void BatchFileMergesItsPairsUnlessAnIdIsMissing()
+        {
+            AddName("501");
+            AddName("502");
+            var file = System.IO.Path.GetTempFileName();
+            using (var dialogs = new Dialogs("OK", "No"))
+            using (var form = StartUpTests.Open(_db, dialogs: dialogs))
+            {
+                var properties = Dialogs.Field<MergeProperties>(form, "_properties");
+                System.IO.File.WriteAllText(file, "598\t599\nnot a pair\n502\t501\n");
+                var refused = new Batch(properties) { HasBatchFile = true };
+                Assert.Equal(new[] { "not a pair" }, refused.ReadBatchFile(file));
+                Assert.Equal(new[] { "598", "599" }, refused.BadIds);
+                Assert.Empty(Dialogs.Field<System.Collections.Generic.Queue<MergeInstance>>(refused, "_mergeQueue"));
+
+                System.IO.File.WriteAllText(file, "502\t501\n");
+                var batch = new Batch(properties) { HasBatchFile = true };
+                batch.ReadBatchFile(file);
+                batch.RunBatch();
+                Assert.True(batch.RunBatchCompleted);
+                Assert.Equal(1, _db.Scalar("SELECT COUNT(*) FROM zenlelix_MergedRecords WHERE DuplicateID = '502' AND MergeToID = '501'"));
+            }
+            System.IO.File.Delete(file);
+        }
+
         [Fact]
         public void MergeMovesTheDuplicatesRowsAndDeletesIt()
         {

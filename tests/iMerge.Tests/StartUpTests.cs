@@ -20,6 +20,27 @@ namespace iMerge.Tests
                 return new iMergeForm(db.ConnectionString, null, user, false);
         }
 
+        [Theory]
+        [InlineData("INSERT Users (UserId, LevelMembership) VALUES ('CLERK', 2)", "CLERK", "does not have the permissions")]
+        [InlineData("INSERT System_Params (ParameterName, ShortValue) VALUES ('ZENLELIX.iMerge.Version', '99.0.0.0')", "MANAGER", "upgraded by iMerge 99.0.0.0")]
+        public void StartUpRefusesAndClosesTheWindow(string setUp, string user, string reason)
+        {
+            _db.Execute(setUp);
+            try
+            {
+                using (var dialogs = new Dialogs())
+                using (var form = Open(_db, user, dialogs))
+                {
+                    Assert.True(form.IsDisposed);
+                    Assert.Contains(dialogs.Messages, m => m.Contains(reason));
+                }
+            }
+            finally
+            {
+                _db.Execute("DELETE System_Params WHERE ParameterName = 'ZENLELIX.iMerge.Version'");
+            }
+        }
+
         [Fact]
         public void StartUpPreparesTheDatabase()
         {
