@@ -10,9 +10,11 @@ public class Rewriter : TSqlFragmentVisitor
 {
     private readonly IList<TSqlParserToken> _tokens;
     private readonly Session _session;
-    private readonly Dictionary<int, List<(int End, Func<string> Text)>> _overrides = new();
-    private readonly Dictionary<int, List<Func<string>>> _suffixes = new();
-    private readonly HashSet<(int, int)> _active = new();
+    private readonly Dictionary<int, List<Edit>> _overrides = new();
+    private readonly HashSet<Edit> _active = new();
+
+    /// <summary>Text that stands for a range of tokens; a later edit of the same range encloses an earlier one.</summary>
+    private record Edit(int End, Func<string> Text, int Order);
 
     /// <summary>The variables a SELECT assigns, in column order.</summary>
     public readonly List<string> AssignedVariables = new();
@@ -40,50 +42,33 @@ public class Rewriter : TSqlFragmentVisitor
         var sb = new StringBuilder();
         for (var i = first; i <= last; i++)
         {
-            var o = FindOverride(i, last);
-            if (o != null)
+            var edit = FindOverride(i, last);
+            if (edit != null)
             {
-                var key = (i, o.Value.End);
-                _active.Add(key);
-                sb.Append(' ').Append(o.Value.Text()).Append(' ');
-                _active.Remove(key);
-                var end = o.Value.End;
-                for (var j = i; j <= end; j++) AppendSuffixes(sb, j);
-                i = end;
+                _active.Add(edit);
+                sb.Append(' ').Append(edit.Text()).Append(' ');
+                _active.Remove(edit);
+                i = edit.End;
                 continue;
             }
             sb.Append(TokenText(i));
-            AppendSuffixes(sb, i);
         }
         return sb.ToString();
     }
 
-    private void AppendSuffixes(StringBuilder sb, int i)
-    {
-        if (_suffixes.TryGetValue(i, out var list))
-            foreach (var s in list) sb.Append(s());
-    }
-
-    private (int End, Func<string> Text)? FindOverride(int i, int last)
-    {
-        if (!_overrides.TryGetValue(i, out var list)) return null;
-        foreach (var o in list.OrderByDescending(o => o.End))
-            if (o.End <= last && !_active.Contains((i, o.End))) return o;
-        return null;
-    }
+    private Edit FindOverride(int i, int last) =>
+        _overrides.TryGetValue(i, out var list)
+            ? list.Where(e => e.End <= last && !_active.Contains(e)).OrderByDescending(e => e.End).ThenByDescending(e => e.Order).FirstOrDefault()
+            : null;
 
     private void Override(TSqlFragment f, Func<string> text) => Override(f.FirstTokenIndex, f.LastTokenIndex, text);
+
+    private int _order;
 
     private void Override(int first, int last, Func<string> text)
     {
         if (!_overrides.TryGetValue(first, out var list)) _overrides[first] = list = new();
-        list.Add((last, text));
-    }
-
-    private void Suffix(int index, Func<string> text)
-    {
-        if (!_suffixes.TryGetValue(index, out var list)) _suffixes[index] = list = new();
-        list.Add(text);
+        list.Add(new Edit(last, text, _order++));
     }
 
     private void Blank(int first, int last) => Override(first, last, () => "");
@@ -288,7 +273,7 @@ public class Rewriter : TSqlFragmentVisitor
         {
             var top = node.TopRowFilter;
             Blank(top.FirstTokenIndex, top.LastTokenIndex);
-            Suffix(node.LastTokenIndex, () => " LIMIT " + Emit(top.Expression));
+            Override(node, () => Emit(node) + " LIMIT " + Emit(top.Expression));
         }
     }
 
@@ -352,7 +337,7 @@ public class Rewriter : TSqlFragmentVisitor
     private string Insert(InsertStatement i)
     {
         var next = NextSignificant(i.FirstTokenIndex);
-        if (_tokens[next].TokenType != TSqlTokenType.Into) Suffix(i.FirstTokenIndex, () => " INTO");
+        if (_tokens[next].TokenType != TSqlTokenType.Into) Override(i.FirstTokenIndex, i.FirstTokenIndex, () => "INSERT INTO");
         return Emit(i);
     }
 

@@ -9,7 +9,7 @@ namespace iMerge.Tests
     /// <summary>
     /// Answers the modal windows the code under test opens, as a user would: message boxes get the
     /// next of the given answers (then OK/Yes), the sa sign-in is accepted as it is filled in
-    /// ("sa"). What each message box said is kept in Messages.
+    /// ("sa"), an error window is read and closed. What each said is kept in Messages.
     /// </summary>
     public sealed class Dialogs : IDisposable
     {
@@ -42,6 +42,11 @@ namespace iMerge.Tests
                                  ?? buttons.FirstOrDefault(b => b.Text.Replace("&", "") == "OK" || b.Text.Replace("&", "") == "Yes")
                                  ?? buttons.First();
                     button.PerformClick();
+                }
+                else if (form is Zenlelix.IdupeFinder.Application.Forms.Dialogs.ExceptionForm)
+                {
+                    Messages.Add(Field<Label>(form, "labelMessage").Text + "\n" + Field<TextBox>(form, "textBoxDetails").Text);
+                    form.Close();
                 }
                 else if (form is InstallStoredProcForm)
                 {

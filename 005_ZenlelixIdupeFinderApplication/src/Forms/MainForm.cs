@@ -1278,7 +1278,7 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 
 		private void ParseDuplicates_RefreshGridView()
 		{
-			var dataView = this._dataTable.AsDataView();
+			var dataView = new DataView(this._dataTable);
 			this.dataGridViewResults.DataSource = dataView;
 			// The match key and priority date columns are hidden. Their values are still read from
 			// the underlying table for grouping and filtering.

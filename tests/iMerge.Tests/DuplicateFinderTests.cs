@@ -1,0 +1,161 @@
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+using Zenlelix.IdupeFinder.Application.Domain;
+using Zenlelix.IdupeFinder.Application.Forms;
+using Zenlelix.IdupeFinder.Common;
+using Zenlelix.IdupeFinder.Domain;
+using Zenlelix.IdupeFinder.Domain.Settings;
+using Zenlelix.IdupeFinder.Domain.Validations;
+
+namespace iMerge.Tests
+{
+    public class DuplicateFinderTests : IClassFixture<SqlServerFixture>
+    {
+        private readonly SqlServerFixture _db;
+
+        public DuplicateFinderTests(SqlServerFixture db)
+        {
+            _db = db;
+        }
+
+        /// <summary>The Duplicate Finder as iMerge opens it, on a database iMerge has prepared.</summary>
+        private (iMergeForm, MainForm) Open(Dialogs dialogs)
+        {
+            var imerge = StartUpTests.Open(_db, dialogs: dialogs);
+            var finder = (MainForm)CServiceLocator.GetInstance<IMainForm>();
+            finder.Show();
+            return (imerge, finder);
+        }
+
+        private void AddName(string id, string last, string first, string status = "A")
+        {
+            _db.Execute($"INSERT Name (ID, LAST_NAME, FIRST_NAME, LAST_FIRST, FULL_NAME, MEMBER_TYPE, STATUS) VALUES ('{id}', '{last}', '{first}', '{last}, {first}', '{first} {last}', 'M', '{status}')");
+        }
+
+        /// <summary>The IDs the finder lists as duplicates, by match key.</summary>
+        private static List<string[]> Find(MainForm finder, string formula)
+        {
+            Dialogs.Field<TextBox>(finder, "textBoxFindListFields").Text = "Name.ID,Name.LAST_FIRST";
+            Dialogs.Field<TextBox>(finder, "textBoxDuplicateRecordCheckFormula").Text = formula;
+            Dialogs.Field<TextBox>(finder, "textBoxDuplicateRecordFilterFormula").Text = "";
+            Dialogs.Field<TextBox>(finder, "textBoxFindListMaximum").Text = "0";
+            Dialogs.Field<Button>(finder, "buttonFind").PerformClick();
+            var found = Dialogs.Field<DataTable>(finder, "_dataTable");
+            return found.Rows.Cast<DataRow>().GroupBy(r => r[0]).Select(g => g.Select(r => (string)r["ID"]).OrderBy(i => i).ToArray()).ToList();
+        }
+
+        [Fact]
+        public void FindGroupsNamesByTheProfilesFormulaAndHidesKnownNonDuplicates()
+        {
+            AddName("601", "Doe", "John");
+            AddName("602", "DOE", "John");
+            AddName("603", "Roe", "Jane");
+            using (var dialogs = new Dialogs())
+            {
+                var (imerge, finder) = Open(dialogs);
+                using (imerge)
+                using (finder)
+                {
+                    var pairs = CServiceLocator.GetInstance<IExcludeDuplicatePairProvider>();
+                    Assert.Equal(new[] { new[] { "601", "602" } }, Find(finder, "UPPER(Name.LAST_NAME)+Name.FIRST_NAME"));
+
+                    var pair = new CDuplicatePair { ContactId = "602", ReciprocalContactId = "601" };
+                    pairs.Add(pair);
+                    Assert.Empty(Find(finder, "UPPER(Name.LAST_NAME)+Name.FIRST_NAME"));
+
+                    pairs.Delete(pair);
+                    Assert.Equal(new[] { new[] { "601", "602" } }, Find(finder, "UPPER(Name.LAST_NAME)+Name.FIRST_NAME"));
+                    Assert.DoesNotContain(dialogs.Messages, m => m.Contains("Exception"));
+                }
+            }
+        }
+
+        [Fact]
+        public void ProfileIsSavedChangedAndReadBack()
+        {
+            using (var dialogs = new Dialogs())
+            using (StartUpTests.Open(_db, dialogs: dialogs))
+            {
+                var profiles = CServiceLocator.GetInstance<IProfileProvider>();
+                var profile = new CProfile { Name = "Surname", Settings = new CSettings { FindListMaximum = 50, FindListFields = "Name.ID", DuplicateRecordCheckFormula = "Name.LAST_NAME", DuplicateRecordFilterFormula = "", CheckForForeignCharacters = "N" } };
+                profile.SequenceNumber = profiles.Add(profile);
+                ((CSettings)profile.Settings).DuplicateRecordCheckFormula = "Name.LAST_NAME+Name.ZIP";
+                profiles.Update(profile);
+
+                var saved = profiles.GetItem(profile.SequenceNumber);
+                Assert.Equal("Surname", saved.Name);
+                Assert.Equal("Name.LAST_NAME+Name.ZIP", saved.Settings.DuplicateRecordCheckFormula);
+                Assert.Equal(50, saved.Settings.FindListMaximum);
+                Assert.Contains(profiles.GetList(), p => p.SequenceNumber == profile.SequenceNumber);
+            }
+        }
+
+        [Fact]
+        public void PurgeRemovesPairsWhoseRecordsAreGoneOrMarkedForDeletion()
+        {
+            AddName("611", "Poe", "Edgar");
+            AddName("612", "Poe", "Edgar", "D");
+            AddName("613", "Poe", "Edgar");
+            using (var dialogs = new Dialogs())
+            using (StartUpTests.Open(_db, dialogs: dialogs))
+            {
+                var pairs = CServiceLocator.GetInstance<IExcludeDuplicatePairProvider>();
+                pairs.Add(new CDuplicatePair { ContactId = "611", ReciprocalContactId = "619" });
+                pairs.Add(new CDuplicatePair { ContactId = "611", ReciprocalContactId = "612" });
+                pairs.Add(new CDuplicatePair { ContactId = "611", ReciprocalContactId = "613" });
+
+                Assert.Equal(new[] { "619" }, pairs.GetListToPurge(false).Select(p => p.ReciprocalContactId));
+                pairs.Purge(true);
+                Assert.Equal(new[] { "613" }, pairs.GetList().Where(p => p.ContactId == "611").Select(p => p.ReciprocalContactId));
+            }
+        }
+
+        [Fact]
+        public void ExportWritesTheRows()
+        {
+            var table = new DataTable();
+            table.Columns.Add("ID");
+            table.Columns.Add("LAST_FIRST");
+            table.Rows.Add("601", "Doe, \"Jack\"");
+            var file = Path.GetTempFileName();
+            DataGridViewProvider.WriteFile(file, table);
+            Assert.Equal(new[] { "\"ID\",\"LAST_FIRST\"", "\"601\",\"Doe, \"\"Jack\"\"\"" }, File.ReadAllLines(file));
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void BatchListMergesThroughTheHandlerImergeSets()
+        {
+            AddName("621", "Loe", "Ann");
+            AddName("622", "Loe", "Ann");
+            AddName("623", "Loe", "Bob");
+            using (var dialogs = new Dialogs("OK", "No"))
+            {
+                var (imerge, finder) = Open(dialogs);
+                using (imerge)
+                using (finder)
+                {
+                    var batch = new List<IDuplicatePair>
+                    {
+                        new CDuplicatePair { ContactId = "622", ReciprocalContactId = "621" },
+                        new CDuplicatePair { ContactId = "623", ReciprocalContactId = "623" }
+                    };
+                    using (var form = new BatchMergeForm(batch, finder, CServiceLocator.GetInstance<IRecordInfoProvider>()))
+                    {
+                        form.Show();
+                        Assert.True(BatchMergeForm.IsOpened);
+                        Dialogs.Field<Button>(form, "buttonMerge").PerformClick();
+
+                        Assert.Equal(1, _db.Scalar("SELECT COUNT(*) FROM zenlelix_MergedRecords WHERE DuplicateID = '622' AND MergeToID = '621'"));
+                        Assert.Equal(new[] { "623" }, batch.Select(p => p.ContactId));
+                        Assert.Equal(1, Dialogs.Field<DataGridView>(form, "dataGridViewBatch").Rows.Count);
+                    }
+                }
+            }
+        }
+    }
+}
