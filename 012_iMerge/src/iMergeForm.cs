@@ -177,6 +177,8 @@ namespace iMerge
         private void storedProceduresToolStripMenuItem_Click(object sender, EventArgs e)
         {
             SelectStoredProcForm.ShowStoredProcedureForm(GetProperties(), _properties.RunStoredProcedureAt);
+            // The dialog disposes itself when it saves; Mono then leaves this window disabled.
+            Enabled = true;
             labelStoredProcedures.Text = _properties.StoredProcedureSeries.Status;
         }
 

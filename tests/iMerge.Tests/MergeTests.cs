@@ -80,6 +80,40 @@ namespace iMerge.Tests
         }
 
         [Fact]
+        public void ChosenStoredProcedureRunsAtTheEndOfAMerge()
+        {
+            AddName("801");
+            AddName("802");
+            _db.Execute(@"CREATE PROCEDURE dbo.usp_NoteMerge @DuplicateID varchar(10), @MergeToID varchar(10) AS
+BEGIN
+    INSERT Name_Log (DATE_TIME, LOG_TYPE, SUB_TYPE, USER_ID, ID, LOG_TEXT) VALUES (GETDATE(), 'HOOK', 'END', 'hook', @MergeToID, 'merged ' + @DuplicateID)
+    RETURN 0
+END");
+            using (var dialogs = new Dialogs("OK"))
+            using (var form = StartUpTests.Open(_db, dialogs: dialogs))
+            {
+                dialogs.Handler = window =>
+                {
+                    if (!(window is SelectStoredProcForm)) return false;
+                    Dialogs.Field<RadioButton>(window, "rblEnd").Checked = true;
+                    Dialogs.Field<ComboBox>(window, "comboBox1").SelectedItem = "usp_NoteMerge";
+                    foreach (DataGridViewRow row in Dialogs.Field<DataGridView>(window, "dataGridView1").Rows)
+                        row.Cells[2].Value = (string)row.Cells[0].Value == "@DuplicateID" ? "{Duplicate ID}" : "{Merge To ID}";
+                    Dialogs.Field<Button>(window, "saveButton").PerformClick();
+                    return true;
+                };
+                form.Show();
+                Dialogs.Field<ToolStripMenuItem>(form, "storedProceduresToolStripMenuItem").PerformClick();
+                Assert.Equal("Calling usp_NoteMerge at the end of the merge.", Dialogs.Field<Label>(form, "labelStoredProcedures").Text);
+                Assert.Equal("usp_NoteMerge", _db.Scalar("SELECT ShortValue FROM System_Params WHERE ParameterName = 'zenlelixActivityMergeModule.StoredProcedure_End'"));
+                Assert.Equal(0, _db.Scalar("SELECT COUNT(*) FROM Name_Log WHERE LOG_TYPE = 'HOOK'"));
+
+                Merge(form, "802", "801");
+                Assert.Equal(1, _db.Scalar("SELECT COUNT(*) FROM Name_Log WHERE LOG_TYPE = 'HOOK' AND ID = '801' AND LOG_TEXT = 'merged 802'"));
+            }
+        }
+
+        [Fact]
         public void MergeMovesTheDuplicatesRowsAndDeletesIt()
         {
             _db.Execute(@"
@@ -90,11 +124,17 @@ INSERT Orders (ORDER_NUMBER, ST_ID, BT_ID) VALUES (1000, '102', '102')
 INSERT Trans (TRANS_NUMBER, BT_ID, ST_ID) VALUES (1, '102', '102')
 INSERT CommunicationPreference (ID, COMMUNICATION_TYPE, OPT_IN) VALUES ('101', 'EMAIL', 1)
 INSERT CommunicationPreference (ID, COMMUNICATION_TYPE, OPT_IN) VALUES ('102', 'EMAIL', 0)
-INSERT CommunicationPreference (ID, COMMUNICATION_TYPE, OPT_IN) VALUES ('102', 'MAIL', 1)");
+INSERT CommunicationPreference (ID, COMMUNICATION_TYPE, OPT_IN) VALUES ('102', 'MAIL', 1)
+INSERT Name_Security (ID, WEB_LOGIN) VALUES ('101', 'ann')
+INSERT Name_Security (ID, WEB_LOGIN) VALUES ('102', 'ann.smith')
+INSERT Name_Security_Groups (ID, SECURITY_GROUP) VALUES ('101', 'MEMBER')
+INSERT Name_Security_Groups (ID, SECURITY_GROUP) VALUES ('102', 'MEMBER')
+INSERT Name_Security_Groups (ID, SECURITY_GROUP) VALUES ('102', 'EDITOR')");
             using (var dialogs = new Dialogs("OK"))
             using (var form = StartUpTests.Open(_db, dialogs: dialogs))
             {
                 Dialogs.Field<CheckBox>(form, "checkBoxDeleteNameInformation").Checked = true;
+                Dialogs.Field<CheckBox>(form, "checkBoxMergeESeries").Checked = true;
                 Merge(form, "102", "101");
 
                 var log = string.Join("\n", dialogs.Messages) + "\n" + DetailedLog();
@@ -104,6 +144,8 @@ INSERT CommunicationPreference (ID, COMMUNICATION_TYPE, OPT_IN) VALUES ('102', '
                 Assert.Equal("101", _db.Scalar("SELECT BT_ID FROM Trans"));
                 Assert.Equal(2, _db.Scalar("SELECT COUNT(*) FROM CommunicationPreference WHERE ID = '101'"));
                 Assert.Equal(0, _db.Scalar("SELECT COUNT(*) FROM CommunicationPreference WHERE ID = '102'"));
+                Assert.Equal("ann", _db.Scalar("SELECT WEB_LOGIN FROM Name_Security WHERE ID IN ('101', '102')"));
+                Assert.Equal(2, _db.Scalar("SELECT COUNT(*) FROM Name_Security_Groups WHERE ID = '101'"));
                 Assert.Equal(1, _db.Scalar("SELECT COUNT(*) FROM zenlelix_MergedRecords WHERE DuplicateID = '102' AND MergeToID = '101' AND UserName = 'MANAGER'"));
                 Assert.True((int)_db.Scalar("SELECT COUNT(*) FROM Name_Log WHERE ID = '101'") > 0);
             }
