@@ -140,7 +140,8 @@ public partial class Engine
     {
         var count = Sqlite(rewriter.Statement(statement), scope);
         session.RowCount = count;
-        w.Done(DoneToken(scope, inRpc), 0x0011, count);
+        // The client counts rows only for a DONE that names an INSERT, DELETE or UPDATE.
+        w.Done(DoneToken(scope, inRpc), 0x0011, count, statement switch { InsertStatement => 0xC3, DeleteStatement => 0xC4, _ => 0xC5 });
     }
 
     private void Select(Session session, Rewriter rewriter, SelectStatement select, Scope scope, TdsWriter w, bool inRpc)

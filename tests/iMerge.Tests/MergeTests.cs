@@ -80,6 +80,47 @@ namespace iMerge.Tests
         }
 
         [Fact]
+        public void CompanyMergeFlowsTheKeptCompanysNameDownToTheMembers()
+        {
+            _db.Execute(@"
+INSERT Name (ID, FULL_NAME, COMPANY, COMPANY_SORT, WORK_PHONE, MEMBER_TYPE, STATUS, COMPANY_RECORD, MAIL_ADDRESS_NUM, ADDRESS_NUM_1) VALUES ('701', 'New Co', 'New Co', 'NEW CO', '555-0101', 'C', 'A', 1, 71, 71)
+INSERT Name (ID, FULL_NAME, COMPANY, COMPANY_SORT, WORK_PHONE, MEMBER_TYPE, STATUS, COMPANY_RECORD, MAIL_ADDRESS_NUM, ADDRESS_NUM_1) VALUES ('702', 'Old Co', 'Old Co', 'OLD CO', '555-0102', 'C', 'A', 1, 72, 72)
+INSERT Name (ID, FULL_NAME, CO_ID, COMPANY, COMPANY_SORT, WORK_PHONE, MEMBER_TYPE, STATUS, MAIL_ADDRESS_NUM, ADDRESS_NUM_1) VALUES ('703', 'Ann Lee', '702', 'Old Co', 'OLD CO', '555-0102', 'M', 'A', 73, 73)
+INSERT Name (ID, FULL_NAME, CO_ID, COMPANY, COMPANY_SORT, WORK_PHONE, MEMBER_TYPE, STATUS, MAIL_ADDRESS_NUM, ADDRESS_NUM_1) VALUES ('704', 'Bo Lee', '702', 'Old Co', 'OLD CO', '555-0199', 'M', 'A', 74, 74)
+INSERT Name_Address (ADDRESS_NUM, ID, PREFERRED_MAIL, ADDRESS_1, CITY) VALUES (71, '701', 1, '1 New St', 'Newton')
+INSERT Name_Address (ADDRESS_NUM, ID, PREFERRED_MAIL, ADDRESS_1, CITY) VALUES (72, '702', 1, '2 Old St', 'Oldham')
+INSERT Name_Address (ADDRESS_NUM, ID, PREFERRED_MAIL, ADDRESS_1, CITY) VALUES (73, '703', 1, '2 Old St', 'Oldham')
+INSERT Name_Address (ADDRESS_NUM, ID, PREFERRED_MAIL, ADDRESS_1, CITY) VALUES (74, '704', 1, '9 Home Rd', 'Oldham')");
+            using (var dialogs = new Dialogs("OK"))
+            using (var form = StartUpTests.Open(_db, dialogs: dialogs))
+            {
+                Dialogs.Field<CheckBox>(form, "checkBoxFlowdown").Checked = true;
+                Merge(form, "702", "701");
+
+                Assert.Equal(1, _db.Scalar("SELECT COUNT(*) FROM zenlelix_MergedRecords WHERE DuplicateID = '702'"));
+                Assert.Equal(2, _db.Scalar("SELECT COUNT(*) FROM Name WHERE CO_ID = '701' AND COMPANY = 'New Co'"));
+                Assert.Equal("555-0101", _db.Scalar("SELECT WORK_PHONE FROM Name WHERE ID = '703'"));
+                Assert.Equal("555-0199", _db.Scalar("SELECT WORK_PHONE FROM Name WHERE ID = '704'"));
+                Assert.Equal("1 New St", _db.Scalar("SELECT ADDRESS_1 FROM Name_Address WHERE ID = '703'"));
+                Assert.Equal("9 Home Rd", _db.Scalar("SELECT ADDRESS_1 FROM Name_Address WHERE ID = '704'"));
+            }
+        }
+
+        [Fact]
+        public void OldChangeLogEntriesAreRewritten()
+        {
+            _db.Execute("INSERT Name_Log (LOG_TYPE, SUB_TYPE, ID, LOG_TEXT) VALUES ('MERGE', 'CHANGE', '900', 'Merge ID 901 into 900')");
+            using (var dialogs = new Dialogs("OK", "Yes"))
+            using (var form = StartUpTests.Open(_db, dialogs: dialogs))
+            {
+                form.Show();
+                Dialogs.Field<ToolStripMenuItem>(form, "changeLogToolStripMenuItem").PerformClick();
+                Assert.Contains("1 records were updated!", dialogs.Messages);
+                Assert.Equal("CHANGE", _db.Scalar("SELECT LOG_TYPE FROM Name_Log WHERE LOG_TEXT = 'Party.Merged: ID 901 -> ID 900'"));
+            }
+        }
+
+        [Fact]
         public void ChosenStoredProcedureRunsAtTheEndOfAMerge()
         {
             AddName("801");
