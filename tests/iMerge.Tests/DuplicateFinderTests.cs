@@ -75,6 +75,30 @@ namespace iMerge.Tests
         }
 
         [Fact]
+        public void ConnectionTimeoutIsAskedForAndKept()
+        {
+            using (var dialogs = new Dialogs())
+            {
+                var (imerge, finder) = Open(dialogs);
+                using (imerge)
+                using (finder)
+                {
+                    dialogs.Handler = form =>
+                    {
+                        if (!(form is Zenlelix.IdupeFinder.Application.Forms.Dialogs.ConnectionTimeoutForm)) return false;
+                        Dialogs.Field<NumericUpDown>(form, "numericUpDownTimeout").Value = 45;
+                        Dialogs.Field<Button>(form, "buttonOk").PerformClick();
+                        return true;
+                    };
+                    var menu = Dialogs.Field<ToolStripMenuItem>(finder, "connectionTimeoutToolStripMenuItem");
+                    menu.PerformClick();
+                    Assert.Equal("Connection Timeout: 45 seconds", menu.Text);
+                    Assert.Equal(45, CServiceLocator.GetInstance<Zenlelix.IdupeFinder.Domain.Application.IUserPreferenceProvider>().GetItem().ConnectionTimeout);
+                }
+            }
+        }
+
+        [Fact]
         public void ProfileIsSavedChangedAndReadBack()
         {
             using (var dialogs = new Dialogs())

@@ -54,6 +54,21 @@ namespace iMerge.Tests
         }
 
         [Fact]
+        public void DebugModeWritesTheDetailedLog()
+        {
+            var file = System.IO.Path.GetTempPath() + "\\\\ZENLELIX-imerge.txt";
+            System.IO.File.Delete(file);
+            using (var dialogs = new Dialogs("OK"))
+            {
+                StartUpTests.Open(_db, dialogs: dialogs).Dispose();
+                iMergeInitialize._superConnectionString = "";
+                using (var form = new iMergeForm(_db.ConnectionString, null, "MANAGER", true))
+                    Merge(form, "409", "409");
+            }
+            Assert.Contains("409", System.IO.File.ReadAllText(file));
+        }
+
+        [Fact]
         public void BatchFileMergesItsPairsUnlessAnIdIsMissing()
         {
             AddName("501");
