@@ -155,7 +155,10 @@ public static class Values
         };
     }
 
-    /// <summary>The SQL Server type of a computed column, from the values it holds.</summary>
+    private static readonly System.Text.RegularExpressions.Regex DateText = new(@"^\d{4}-\d\d-\d\d \d\d:\d\d:\d\d\.\d{3}$");
+
+    /// <summary>The SQL Server type of a computed column, from the values it holds; text in the
+    /// form dates are kept in (GETDATE, CAST to datetime) is a datetime.</summary>
     public static SqlType FromValues(IEnumerable<object> values)
     {
         SqlType type = null;
@@ -166,6 +169,7 @@ public static class Values
                 long l => l is >= int.MinValue and <= int.MaxValue ? SqlType.Int : SqlType.BigInt,
                 double => SqlType.Float,
                 byte[] => SqlType.Binary,
+                string s when DateText.IsMatch(s) => SqlType.DateTime,
                 string => SqlType.NVarChar,
                 _ => null
             };
