@@ -9,7 +9,8 @@ namespace iMerge.Tests
     /// <summary>
     /// Answers the modal windows the code under test opens, as a user would: message boxes get the
     /// next of the given answers (then OK/Yes), the sa sign-in is accepted as it is filled in
-    /// ("sa"), an error window is read and closed. What each said is kept in Messages.
+    /// ("sa"), an error window is read and closed. What each said is kept in Messages. A window
+    /// nothing answers is closed after a while, so a test fails instead of waiting for ever.
     /// </summary>
     public sealed class Dialogs : IDisposable
     {
@@ -18,6 +19,7 @@ namespace iMerge.Tests
         public readonly List<string> Messages = new List<string>();
         public Func<Form, bool> Handler;
         private readonly HashSet<Form> _answered = new HashSet<Form>();
+        private readonly Dictionary<Form, DateTime> _unanswered = new Dictionary<Form, DateTime>();
 
         public Dialogs(params string[] answers)
         {
@@ -30,7 +32,17 @@ namespace iMerge.Tests
         {
             foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
             {
-                if (!_answered.Add(form)) continue;
+                if (_answered.Contains(form))
+                {
+                    if (!_unanswered.ContainsKey(form)) _unanswered[form] = DateTime.Now;
+                    else if (DateTime.Now - _unanswered[form] > TimeSpan.FromSeconds(30))
+                    {
+                        Messages.Add("unanswered: " + form.GetType().Name);
+                        form.Close();
+                    }
+                    continue;
+                }
+                _answered.Add(form);
                 if (Handler != null && Handler(form)) continue;
                 var text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                 if (text != null)
