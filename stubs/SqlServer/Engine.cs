@@ -39,16 +39,16 @@ public class Scope
     public void Declare(string name, string type, object value)
     {
         Types[name] = type;
-        Values[name] = Values_Convert(type, value);
+        Values[name] = ConvertTo(type, value);
     }
 
     public void Set(string name, object value)
     {
         if (!Types.TryGetValue(name, out var type)) throw new SqlError($"Must declare the scalar variable \"{name}\".", 137);
-        Values[name] = Values_Convert(type, value);
+        Values[name] = ConvertTo(type, value);
     }
 
-    private static object Values_Convert(string type, object value) => type == null ? value : SqlServerStandIn.Values.Convert_(type, value);
+    private static object ConvertTo(string type, object value) => type == null ? value : SqlServerStandIn.Values.Convert_(type, value);
 }
 
 public partial class Engine
