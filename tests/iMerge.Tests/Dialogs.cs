@@ -18,6 +18,8 @@ namespace iMerge.Tests
         private readonly Timer _timer = new Timer { Interval = 50 };
         public readonly List<string> Messages = new List<string>();
         public Func<Form, bool> Handler;
+        /// <summary>The button to click for a message, where the test cares; null leaves it to the queue.</summary>
+        public Func<string, string> Choose;
         private readonly HashSet<Form> _answered = new HashSet<Form>();
         private readonly Dictionary<Form, DateTime> _unanswered = new Dictionary<Form, DateTime>();
 
@@ -47,8 +49,9 @@ namespace iMerge.Tests
                 var text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                 if (text != null)
                 {
-                    Messages.Add((string)text.GetValue(form));
-                    var answer = _answers.Count > 0 ? _answers.Dequeue() : null;
+                    var message = (string)text.GetValue(form);
+                    Messages.Add(message);
+                    var answer = Choose?.Invoke(message) ?? (_answers.Count > 0 ? _answers.Dequeue() : null);
                     var buttons = form.Controls.OfType<Button>().ToList();
                     var button = buttons.FirstOrDefault(b => b.Text.Replace("&", "") == answer)
                                  ?? buttons.FirstOrDefault(b => b.Text.Replace("&", "") == "OK" || b.Text.Replace("&", "") == "Yes")

@@ -53,6 +53,30 @@ namespace iMerge.Tests
             }
         }
 
+        [Theory]
+        [InlineData("No", 2, 1)]
+        [InlineData("Yes", 0, 2)]
+        public void SubscriptionsBothRecordsHoldAreDeletedOnlyWhenTheUserAgrees(string answer, int duplicates, int kept)
+        {
+            var duplicateId = answer == "No" ? "912" : "922";
+            var mergeToId = answer == "No" ? "911" : "921";
+            AddName(mergeToId);
+            AddName(duplicateId);
+            _db.Execute($@"
+INSERT Subscriptions (ID, BT_ID, PRODUCT_CODE) VALUES ('{mergeToId}', '{mergeToId}', 'DUES')
+INSERT Subscriptions (ID, BT_ID, PRODUCT_CODE) VALUES ('{duplicateId}', '{duplicateId}', 'DUES')
+INSERT Subscriptions (ID, BT_ID, PRODUCT_CODE) VALUES ('{duplicateId}', '{duplicateId}', 'MAG')");
+            using (var dialogs = new Dialogs { Choose = m => m.Contains("Subscriptions") ? answer : null })
+            using (var form = StartUpTests.Open(_db, dialogs: dialogs))
+            {
+                Merge(form, duplicateId, mergeToId);
+
+                Assert.Contains(dialogs.Messages, m => m.Contains("Subscriptions for the Duplicate ID number " + duplicateId) && m.Contains("DUES") && !m.Contains("MAG"));
+                Assert.Equal(duplicates, _db.Scalar($"SELECT COUNT(*) FROM Subscriptions WHERE ID = '{duplicateId}'"));
+                Assert.Equal(kept, _db.Scalar($"SELECT COUNT(*) FROM Subscriptions WHERE ID = '{mergeToId}'"));
+            }
+        }
+
         [Fact]
         public void DebugModeWritesTheDetailedLog()
         {
