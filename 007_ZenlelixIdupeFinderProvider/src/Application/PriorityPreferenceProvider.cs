@@ -19,7 +19,7 @@ namespace Zenlelix.IdupeFinder.Provider.Application
 
         /// <summary>
         /// Missing or unreadable values fall back to defaults. IsEnabled defaults to false, Date to
-        /// 100 days before today, Days to 100 and DateReference to Add.
+        /// 100 days before today, Days to 100 and DateReference to FixedDays.
         /// </summary>
         public IPriorityPreference GetItem()
         {
