@@ -334,6 +334,11 @@ public partial class Engine
             var type = d is null or "" or "INTEGER" or "REAL" or "TEXT" or "BLOB"
                 ? Values.FromValues(result.Rows.Select(r => r[i]))
                 : Values.FromDeclared(d);
+            // SQLite reports a declared type without its precision and scale: a decimal takes the
+            // scale its values need.
+            if (type.Kind == SqlKind.Decimal && !d.Contains('('))
+                type = new SqlType(SqlKind.Decimal, 38, result.Rows.Select(r => r[i]).Where(v => !Values.IsNull(v))
+                    .Select(v => (decimal.GetBits(Values.ToDecimal(v))[3] >> 16) & 0xFF).DefaultIfEmpty(0).Max());
             result.Columns.Add(new Column(reader.GetName(i), type));
         }
         return result;

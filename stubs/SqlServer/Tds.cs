@@ -166,7 +166,7 @@ public class TdsWriter
             case SqlKind.Guid: Byte(16); Bytes(System.Guid.Parse(v.ToString()).ToByteArray()); break;
             case SqlKind.Decimal:
                 var dec = decimal.Round(Values.ToDecimal(v), t.Scale);
-                var bits = decimal.GetBits(dec * Pow10(t.Scale));
+                var bits = decimal.GetBits(decimal.Truncate(dec * (decimal)Math.Pow(10, t.Scale)));
                 Byte(17); Byte(dec >= 0 ? 1 : 0);
                 Int(bits[0]); Int(bits[1]); Int(bits[2]); Int(0); break;
             case SqlKind.Timestamp:
@@ -185,11 +185,7 @@ public class TdsWriter
         }
     }
 
-    private static decimal Pow10(int n) { var r = 1m; for (var i = 0; i < n; i++) r *= 10; return decimal.Truncate(r) == r ? r : r; }
-
     public byte[] ToArray() { _w.Flush(); return _buffer.ToArray(); }
-
-    public int Length { get { _w.Flush(); return (int)_buffer.Length; } }
 
     /// <summary>Sends the buffer as packets of the given type.</summary>
     public void Send(Stream stream, int packetType, int packetSize)
