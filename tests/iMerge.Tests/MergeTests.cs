@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
@@ -32,14 +33,15 @@ namespace iMerge.Tests
         }
 
         [Theory]
-        [InlineData("401", "401", "The merge ID and duplicate ID are identical.")]
-        [InlineData("402", "499", "There is not a record for the mergeTo id 499")]
-        [InlineData("403", "404", "is a Known Non-Duplicate ID")]
-        public void RefusedMergeChangesNothing(string duplicateId, string mergeToId, string reason)
+        [InlineData("401", "401", "", "The merge ID and duplicate ID are identical.")]
+        [InlineData("402", "499", "", "There is not a record for the mergeTo id 499")]
+        [InlineData("403", "404", "", "is a Known Non-Duplicate ID")]
+        [InlineData("405", "406", "UPDATE Name SET COMPANY_RECORD = 1, MEMBER_TYPE = 'C' WHERE ID = '405' INSERT Name (ID, CO_ID, MEMBER_TYPE) VALUES ('407', '405', 'M')", "attached roster")]
+        public void RefusedMergeChangesNothing(string duplicateId, string mergeToId, string setUp, string reason)
         {
             AddName(duplicateId);
             if (mergeToId != duplicateId && mergeToId != "499") AddName(mergeToId);
-            _db.Execute($"INSERT Activity (SEQN, ID) VALUES ({duplicateId}, '{duplicateId}')");
+            _db.Execute($"INSERT Activity (SEQN, ID) VALUES ({duplicateId}, '{duplicateId}') {setUp}");
             using (var dialogs = new Dialogs("OK"))
             using (var form = StartUpTests.Open(_db, dialogs: dialogs))
             {
@@ -74,6 +76,31 @@ INSERT Subscriptions (ID, BT_ID, PRODUCT_CODE) VALUES ('{duplicateId}', '{duplic
                 Assert.Contains(dialogs.Messages, m => m.Contains("Subscriptions for the Duplicate ID number " + duplicateId) && m.Contains("DUES") && !m.Contains("MAG"));
                 Assert.Equal(duplicates, _db.Scalar($"SELECT COUNT(*) FROM Subscriptions WHERE ID = '{duplicateId}'"));
                 Assert.Equal(kept, _db.Scalar($"SELECT COUNT(*) FROM Subscriptions WHERE ID = '{mergeToId}'"));
+            }
+        }
+
+        [Fact]
+        public void SameCertificationOnBothRecordsKeepsTheOneTheUserChooses()
+        {
+            AddName("931");
+            AddName("932");
+            _db.Execute(@"
+INSERT Cert_Register (SEQN, STUDENT_ID, BT_ID, REGISTRATION_ITEM, REQUIREMENT_TYPE, REG_TYPE, ACTIVITY_SEQN, PROGRAM_REG_SEQN) VALUES (31, '932', '932', 'CPA', 1, 'P', 0, 0)
+INSERT Cert_Register (SEQN, STUDENT_ID, BT_ID, REGISTRATION_ITEM, REQUIREMENT_TYPE, REG_TYPE, ACTIVITY_SEQN, PROGRAM_REG_SEQN) VALUES (32, '931', '931', 'CPA', 1, 'P', 0, 0)");
+            using (var dialogs = new Dialogs())
+            using (var form = StartUpTests.Open(_db, dialogs: dialogs))
+            {
+                dialogs.Handler = window =>
+                {
+                    var keep = window.Controls.OfType<Button>().FirstOrDefault(b => b.Text == "Keep MergeID");
+                    keep?.PerformClick();
+                    return keep != null;
+                };
+                Merge(form, "932", "931");
+
+                Assert.Equal(1, _db.Scalar("SELECT COUNT(*) FROM zenlelix_MergedRecords WHERE DuplicateID = '932'"));
+                Assert.Equal(32, _db.Scalar("SELECT SEQN FROM Cert_Register WHERE STUDENT_ID = '931'"));
+                Assert.Equal(0, _db.Scalar("SELECT COUNT(*) FROM Cert_Register WHERE SEQN = 31"));
             }
         }
 
