@@ -61,15 +61,41 @@ namespace iMerge.Tests
                 using (finder)
                 {
                     var pairs = CServiceLocator.GetInstance<IExcludeDuplicatePairProvider>();
-                    Assert.Equal(new[] { new[] { "601", "602" } }, Find(finder, "UPPER(Name.LAST_NAME)+Name.FIRST_NAME"));
+                    // Other tests of this class add names of their own; these are the 60x ones.
+                    List<string[]> Groups() => Find(finder, "UPPER(Name.LAST_NAME)+Name.FIRST_NAME").Where(g => g.Any(id => id.StartsWith("60"))).ToList();
+                    Assert.Equal(new[] { new[] { "601", "602" } }, Groups());
 
                     var pair = new CDuplicatePair { ContactId = "602", ReciprocalContactId = "601" };
                     pairs.Add(pair);
-                    Assert.Empty(Find(finder, "UPPER(Name.LAST_NAME)+Name.FIRST_NAME"));
+                    Assert.Empty(Groups());
 
                     pairs.Delete(pair);
-                    Assert.Equal(new[] { new[] { "601", "602" } }, Find(finder, "UPPER(Name.LAST_NAME)+Name.FIRST_NAME"));
+                    Assert.Equal(new[] { new[] { "601", "602" } }, Groups());
                     Assert.DoesNotContain(dialogs.Messages, m => m.Contains("Exception"));
+                }
+            }
+        }
+
+        [Fact]
+        public void MergeInTheFinderMergesTheSelectedGroupThroughImerge()
+        {
+            AddName("631", "Moe", "Al");
+            AddName("632", "Moe", "Al");
+            using (var dialogs = new Dialogs())
+            {
+                var (imerge, finder) = Open(dialogs);
+                using (imerge)
+                using (finder)
+                {
+                    Find(finder, "Name.LAST_NAME+Name.FIRST_NAME");
+                    var tree = Dialogs.Field<TreeView>(finder, "treeViewResults");
+                    var group = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => (string)n.Tag == "MoeAl");
+                    tree.SelectedNode = group;
+                    Assert.Equal("632", Dialogs.Field<ComboBox>(finder, "comboBoxDuplicateId").SelectedValue);
+                    Dialogs.Field<Button>(finder, "buttonMerge").PerformClick();
+
+                    Assert.Equal(1, _db.Scalar("SELECT COUNT(*) FROM zenlelix_MergedRecords WHERE DuplicateID = '632' AND MergeToID = '631'"));
+                    Assert.Equal(System.Drawing.SystemColors.GrayText, group.ForeColor);
                 }
             }
         }
