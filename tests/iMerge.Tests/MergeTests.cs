@@ -187,6 +187,39 @@ INSERT Name_Address (ADDRESS_NUM, ID, PREFERRED_MAIL, ADDRESS_1, CITY) VALUES (7
         }
 
         [Fact]
+        public void AStepThatFailsRollsTheWholeMergeBack()
+        {
+            AddName("951");
+            AddName("952");
+            _db.Execute("INSERT Activity (SEQN, ID) VALUES (952, '952')");
+            _db.Execute(@"CREATE PROCEDURE dbo.usp_Refuse @DuplicateID varchar(10), @MergeToID varchar(10) AS
+BEGIN
+    SELECT 'refused by the test'
+    RETURN 1
+END");
+            _db.Execute(@"DELETE System_Params WHERE ParameterName = 'zenlelixActivityMergeModule.StoredProcedure_End'
+INSERT System_Params (ParameterName, ShortValue, LongValue) VALUES ('zenlelixActivityMergeModule.StoredProcedure_End', 'usp_Refuse',
+ 'Declare @ReturnCode INT EXEC @ReturnCode = usp_Refuse @DuplicateID=''{Duplicate ID}'', @MergeToID=''{Merge To ID}'' Select @ReturnCode as CODE')");
+            try
+            {
+                using (var dialogs = new Dialogs())
+                using (var form = StartUpTests.Open(_db, dialogs: dialogs))
+                {
+                    Merge(form, "952", "951");
+
+                    Assert.Contains(dialogs.Messages, m => m.Contains("returns an error code(1)") && m.Contains("refused by the test"));
+                    Assert.Equal("952", _db.Scalar("SELECT ID FROM Activity WHERE SEQN = 952"));
+                    Assert.Equal(0, _db.Scalar("SELECT COUNT(*) FROM zenlelix_MergedRecords WHERE DuplicateID = '952'"));
+                    Assert.Equal(0, _db.Scalar("SELECT COUNT(*) FROM Name_Log WHERE ID IN ('951', '952')"));
+                }
+            }
+            finally
+            {
+                _db.Execute("DELETE System_Params WHERE ParameterName = 'zenlelixActivityMergeModule.StoredProcedure_End'");
+            }
+        }
+
+        [Fact]
         public void ChosenStoredProcedureRunsAtTheEndOfAMerge()
         {
             AddName("801");
