@@ -146,7 +146,7 @@ INSERT Cert_Register (SEQN, STUDENT_ID, BT_ID, REGISTRATION_ITEM, REQUIREMENT_TY
         }
 
         [Fact]
-        public void CompanyMergeFlowsTheKeptCompanysNameDownToTheMembers()
+        public void CompanyMergeFlowsTheKeptCompanysNameDownAndMarksTheDuplicate()
         {
             _db.Execute(@"
 INSERT Name (ID, FULL_NAME, COMPANY, COMPANY_SORT, WORK_PHONE, MEMBER_TYPE, STATUS, COMPANY_RECORD, MAIL_ADDRESS_NUM, ADDRESS_NUM_1) VALUES ('701', 'New Co', 'New Co', 'NEW CO', '555-0101', 'C', 'A', 1, 71, 71)
@@ -161,9 +161,11 @@ INSERT Name_Address (ADDRESS_NUM, ID, PREFERRED_MAIL, ADDRESS_1, CITY) VALUES (7
             using (var form = StartUpTests.Open(_db, dialogs: dialogs))
             {
                 Dialogs.Field<CheckBox>(form, "checkBoxFlowdown").Checked = true;
+                Dialogs.Field<CheckBox>(form, "checkBoxMarkForDeletion").Checked = true;
                 Merge(form, "702", "701");
 
                 Assert.Equal(1, _db.Scalar("SELECT COUNT(*) FROM zenlelix_MergedRecords WHERE DuplicateID = '702'"));
+                Assert.Equal("D", _db.Scalar("SELECT STATUS FROM Name WHERE ID = '702'"));
                 Assert.Equal(2, _db.Scalar("SELECT COUNT(*) FROM Name WHERE CO_ID = '701' AND COMPANY = 'New Co'"));
                 Assert.Equal("555-0101", _db.Scalar("SELECT WORK_PHONE FROM Name WHERE ID = '703'"));
                 Assert.Equal("555-0199", _db.Scalar("SELECT WORK_PHONE FROM Name WHERE ID = '704'"));
