@@ -128,11 +128,13 @@ public partial class Engine
     private bool TempExists(string temp) =>
         Query($"SELECT count(*) FROM sqlite_temp_master WHERE name = {Rewriter.Literal(temp)}", null).Rows[0][0] is long n && n > 0;
 
-    private static string TypeName(DataTypeReference type)
+    private static string TypeName(DataTypeReference type) => type == null ? null : SourceText(type);
+
+    /// <summary>A parsed fragment's text as it was written.</summary>
+    public static string SourceText(TSqlFragment fragment)
     {
-        if (type == null) return null;
         var sb = new StringBuilder();
-        for (var i = type.FirstTokenIndex; i <= type.LastTokenIndex; i++) sb.Append(type.ScriptTokenStream[i].Text);
+        for (var i = fragment.FirstTokenIndex; i <= fragment.LastTokenIndex; i++) sb.Append(fragment.ScriptTokenStream[i].Text);
         return sb.ToString();
     }
 
@@ -243,12 +245,10 @@ public partial class Engine
     private void CreateProcedure(CreateProcedureStatement create)
     {
         var name = create.ProcedureReference.Name.BaseIdentifier.Value;
-        var sb = new StringBuilder();
-        for (var i = create.FirstTokenIndex; i <= create.LastTokenIndex; i++) sb.Append(create.ScriptTokenStream[i].Text);
         if (Query($"SELECT 1 FROM __objects WHERE name = {Rewriter.Literal(name)}", null).Rows.Count > 0)
             throw new SqlError($"There is already an object named '{name}' in the database.", 2714);
         Sqlite($"INSERT INTO __objects(name, type) VALUES ({Rewriter.Literal(name)}, 'P')");
-        Sqlite($"INSERT INTO __procedures(name, definition) VALUES ({Rewriter.Literal(name)}, {Rewriter.Literal(sb.ToString())})");
+        Sqlite($"INSERT INTO __procedures(name, definition) VALUES ({Rewriter.Literal(name)}, {Rewriter.Literal(SourceText(create))})");
         var colid = 1;
         foreach (var p in create.Parameters)
         {

@@ -181,12 +181,7 @@ public class Rewriter : TSqlFragmentVisitor
         Override(node, () => $"tsql_convert('{TypeText(node.DataType)}', {Emit(node.Parameter)})");
     }
 
-    private string TypeText(DataTypeReference type)
-    {
-        var sb = new StringBuilder();
-        for (var i = type.FirstTokenIndex; i <= type.LastTokenIndex; i++) sb.Append(_tokens[i].Text);
-        return sb.ToString().Replace("'", "");
-    }
+    private static string TypeText(DataTypeReference type) => Engine.SourceText(type).Replace("'", "");
 
     public override void ExplicitVisit(LeftFunctionCall node)
     {

@@ -18,9 +18,7 @@ namespace iMerge.Tests
 
         public VendorServicesFixture()
         {
-            var root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "iMerge.sln"))) root = Path.GetDirectoryName(root);
-            var server = Path.Combine(root, "stubs", "VendorServices", "bin", "Debug", "net10.0", "VendorServices.dll");
+            var server = SqlServerFixture.StandIn("VendorServices");
             var port = new Uri(System.Configuration.ConfigurationManager.AppSettings["ErrorReporterServiceUrl"]).Port;
             _server = Process.Start(new ProcessStartInfo("dotnet", $"\"{server}\" {port} \"{Reports}\"") { UseShellExecute = false, RedirectStandardOutput = true });
             _server.StandardOutput.ReadLine();

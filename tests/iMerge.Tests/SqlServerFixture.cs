@@ -19,9 +19,7 @@ namespace iMerge.Tests
 
         public SqlServerFixture()
         {
-            var root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "iMerge.sln"))) root = Path.GetDirectoryName(root);
-            var server = Path.Combine(root, "stubs", "SqlServer", "bin", "Debug", "net10.0", "SqlServer.dll");
+            var server = StandIn("SqlServer");
 
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -45,6 +43,14 @@ namespace iMerge.Tests
         }
 
         public string ConnectionString { get; }
+
+        /// <summary>The built program of a stand-in in the repository's stubs/ folder.</summary>
+        internal static string StandIn(string name)
+        {
+            var root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "iMerge.sln"))) root = Path.GetDirectoryName(root);
+            return Path.Combine(root, "stubs", name, "bin", "Debug", "net10.0", name + ".dll");
+        }
 
         public int Execute(string sql)
         {
