@@ -55,6 +55,26 @@ namespace iMerge.Tests
         }
 
         [Fact]
+        public void OkIsNotAvailableWithoutAKey()
+        {
+            var okClosedTheWindow = false;
+            using (var dialogs = new Dialogs())
+            {
+                dialogs.Handler = form =>
+                {
+                    if (!(form is LicensingForm licensingForm)) return false;
+                    licensingForm.LicenseKey = "   ";
+                    Dialogs.Field<Button>(form, "buttonOk").PerformClick();
+                    okClosedTheWindow = form.DialogResult == DialogResult.OK;
+                    Dialogs.Field<Button>(form, "buttonCancel").PerformClick();
+                    return true;
+                };
+                Assert.False(new LicensingProvider(Provider()).IsValid(new Licensing()));
+            }
+            Assert.False(okClosedTheWindow);
+        }
+
+        [Fact]
         public void DeleteRemovesTheStoredKey()
         {
             _db.Execute("INSERT System_Params (ParameterName, ShortValue) VALUES ('ZENLELIX.Example.LicenseKey', 'x')");

@@ -4,8 +4,8 @@ using Zenlelix.Domain.License;
 namespace Zenlelix.Provider.Forms
 {
     /// <summary>
-    /// Asks for the licence key of the product that ILicensing names; OK gives DialogResult.OK,
-    /// Cancel or closing gives DialogResult.Cancel.
+    /// Asks for the licence key of the product that ILicensing names; OK, available while a key is
+    /// typed, gives DialogResult.OK, Cancel or closing gives DialogResult.Cancel.
     /// </summary>
     public partial class LicensingForm : Form
     {
@@ -19,6 +19,8 @@ namespace Zenlelix.Provider.Forms
             labelContactPhone.Text = Resources.LicensingForm_ContactPhoneLabelText + " " + licensing.ContactPhone;
             labelMiscellaneous.Text = Resources.LicensingForm_MiscellaneousLabelText;
             buttonOk.Text = Resources.LicensingForm_OkButtonText;
+            buttonOk.Enabled = false;
+            textBoxLicenseKey.TextChanged += (sender, e) => buttonOk.Enabled = LicenseKey.Length > 0;
         }
 
         public string LicenseKey
