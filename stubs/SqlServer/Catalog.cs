@@ -1,13 +1,15 @@
 // Stand-in for Microsoft SQL Server, part of stubs/SqlServer: the objects SQL Server keeps in its
 // catalog (tables, procedures with their parameters, permissions) and the catalog views read from
 // them: sysobjects, syscolumns, systypes, sys.objects, sys.procedures, sys.database_permissions,
-// INFORMATION_SCHEMA.TABLES and INFORMATION_SCHEMA.COLUMNS.
+// INFORMATION_SCHEMA.TABLES and INFORMATION_SCHEMA.COLUMNS. The iMIS host function of Functions.cs
+// is listed as a scalar function (FN).
 namespace SqlServerStandIn;
 
 public static class Catalog
 {
     public const string Schema = @"
 CREATE TABLE __objects(object_id INTEGER PRIMARY KEY AUTOINCREMENT, name varchar COLLATE NOCASE, type varchar);
+INSERT INTO __objects(name, type) VALUES ('fn_asi_convert_foreign_string', 'FN');
 CREATE TABLE __procedures(name varchar PRIMARY KEY COLLATE NOCASE, definition text);
 CREATE TABLE __parameters(object_id int, name varchar COLLATE NOCASE, type varchar, length int, colid int);
 CREATE TABLE __permissions(major_id int, permission_name varchar COLLATE NOCASE, grantee varchar COLLATE NOCASE);

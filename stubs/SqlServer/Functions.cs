@@ -1,6 +1,7 @@
 // Stand-in for Microsoft SQL Server, part of stubs/SqlServer: the T-SQL functions SQLite lacks,
-// registered on the SQLite connection.
+// and the iMIS host function dbo.fn_asi_convert_foreign_string, registered on the SQLite connection.
 using System.Globalization;
+using System.Text;
 using Microsoft.Data.Sqlite;
 
 namespace SqlServerStandIn;
@@ -58,5 +59,23 @@ public static class Functions
         db.CreateFunction("tsql_month", (object d) => Values.IsNull(d) ? null : (object)(long)Values.ToDateTime(d).Month);
         db.CreateFunction("tsql_day", (object d) => Values.IsNull(d) ? null : (object)(long)Values.ToDateTime(d).Day);
         db.CreateFunction("tsql_space", (object n) => Values.IsNull(n) ? null : new string(' ', (int)Convert.ToInt64(n)));
+        db.CreateFunction("fn_asi_convert_foreign_string", (object s) => Values.IsNull(s) ? null : FoldForeign(Values.ToText(s)));
+    }
+
+    private const string Accented = "ÀÁÂÃÄÅĄÇĆČĐÈÉÊËĘĞÌÍÎÏİŁÑŃÒÓÔÕÖØŐŘŚŠŞÙÚÛÜŰÝŹŻŽàáâãäåąçćčđèéêëęğìíîïıłñńòóôõöøőřśšşùúûüűýÿźżž";
+    private const string Plain = "AAAAAAACCCDEEEEEGIIIIILNNOOOOOOORSSSUUUUUYZZZaaaaaaacccdeeeeegiiiiilnnooooooorsssuuuuuyyzzz";
+    private static readonly (string Letter, string Spelled)[] Ligatures =
+        { ("ß", "ss"), ("æ", "ae"), ("Æ", "AE"), ("œ", "oe"), ("Œ", "OE"), ("þ", "th"), ("Þ", "TH") };
+
+    /// <summary>Folds accented letters to their plain ones (ü to u, é to e, ß to ss).</summary>
+    private static string FoldForeign(string text)
+    {
+        var plain = new StringBuilder(text.Length);
+        foreach (var c in text)
+        {
+            var i = Accented.IndexOf(c);
+            plain.Append(i < 0 ? c : Plain[i]);
+        }
+        return Ligatures.Aggregate(plain.ToString(), (t, l) => t.Replace(l.Letter, l.Spelled));
     }
 }

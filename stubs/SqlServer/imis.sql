@@ -1,7 +1,7 @@
 -- Stand-in for Microsoft SQL Server, part of stubs/SqlServer: the iMIS tables and columns the
 -- product names, created on a new database, with the rows an ordinary iMIS 20 install holds
--- (system parameters of a licensee, the MANAGER user, member types). As in iMIS, a column left
--- out of an INSERT is blank or 0.
+-- (system parameters of a licensee and the duplicate-check defaults, the MANAGER user, member
+-- types). As in iMIS, a column left out of an INSERT is blank or 0.
 
 CREATE TABLE [dbo].[Name] (
     [ID] varchar(10) NULL DEFAULT '',
@@ -438,6 +438,9 @@ INSERT System_Params (ParameterName, ShortValue) VALUES ('System_Control.License
 INSERT System_Params (ParameterName, ShortValue) VALUES ('System_Control.SerialNo', '204711-20')
 INSERT System_Params (ParameterName, ShortValue) VALUES ('System_Control.UsersLicensed', '25')
 INSERT System_Params (ParameterName, ShortValue) VALUES ('System_Control.MaximumRecords', '0')
+INSERT System_Params (ParameterName, ShortValue) VALUES ('Member_Control.FindListMaximum', '500')
+INSERT System_Params (ParameterName, ShortValue) VALUES ('Member_Control.FindListFieldNames', 'Name.ID,Name.FULL_NAME')
+INSERT System_Params (ParameterName, ShortValue) VALUES ('Member_Control.CPDupFormulaSQL', 'dbo.fn_asi_convert_foreign_string(UPPER(Name.LAST_NAME+Name.FIRST_NAME))')
 INSERT Users (UserId, LevelMembership) VALUES ('MANAGER', 4)
 INSERT Member_Types (MEMBER_TYPE, COMPANY_RECORD, DESCRIPTION) VALUES ('M', 0, 'Member')
 INSERT Member_Types (MEMBER_TYPE, COMPANY_RECORD, DESCRIPTION) VALUES ('NM', 0, 'Non-member')

@@ -37,8 +37,9 @@ namespace iMerge.Tests
         }
 
         /// <summary>The IDs the finder lists as duplicates, by match key.</summary>
-        private static List<string[]> Find(MainForm finder, string formula)
+        private static List<string[]> Find(MainForm finder, string formula, bool checkForForeignCharacters = false)
         {
+            Dialogs.Field<CheckBox>(finder, "checkBoxCheckForForeignCharacters").Checked = checkForForeignCharacters;
             Dialogs.Field<TextBox>(finder, "textBoxFindListFields").Text = "Name.ID,Name.LAST_FIRST";
             Dialogs.Field<TextBox>(finder, "textBoxDuplicateRecordCheckFormula").Text = formula;
             Dialogs.Field<TextBox>(finder, "textBoxDuplicateRecordFilterFormula").Text = "";
@@ -72,6 +73,43 @@ namespace iMerge.Tests
                     pairs.Delete(pair);
                     Assert.Equal(new[] { new[] { "601", "602" } }, Groups());
                     Assert.DoesNotContain(dialogs.Messages, m => m.Contains("Exception"));
+                }
+            }
+        }
+
+        [Fact]
+        public void CheckForForeignCharactersMatchesAccentedAndPlainNames()
+        {
+            AddName("641", "Müller", "Hans");
+            AddName("642", "Muller", "Hans");
+            using (var dialogs = new Dialogs())
+            {
+                var (imerge, finder) = Open(dialogs);
+                using (imerge)
+                using (finder)
+                {
+                    List<string[]> Groups(bool check) => Find(finder, "Name.LAST_NAME+Name.FIRST_NAME", check).Where(g => g.Any(id => id.StartsWith("64"))).ToList();
+                    Assert.Empty(Groups(false));
+                    Assert.Equal(new[] { new[] { "641", "642" } }, Groups(true));
+                }
+            }
+        }
+
+        [Fact]
+        public void DefaultFillsTheProfileFromTheImisDefaultsWithoutTheForeignCharacterFunction()
+        {
+            using (var dialogs = new Dialogs())
+            {
+                var (imerge, finder) = Open(dialogs);
+                using (imerge)
+                using (finder)
+                {
+                    Dialogs.Field<ToolStripMenuItem>(finder, "editToolStripMenuItem").PerformClick();
+                    Dialogs.Field<Button>(finder, "buttonProfileDefault").PerformClick();
+
+                    Assert.Equal("500", Dialogs.Field<TextBox>(finder, "textBoxFindListMaximum").Text);
+                    Assert.Equal("Name.ID,Name.FULL_NAME", Dialogs.Field<TextBox>(finder, "textBoxFindListFields").Text);
+                    Assert.Equal("(UPPER(Name.LAST_NAME+Name.FIRST_NAME))", Dialogs.Field<TextBox>(finder, "textBoxDuplicateRecordCheckFormula").Text);
                 }
             }
         }
