@@ -58,6 +58,9 @@ public static class Functions
         db.CreateFunction("tsql_year", (object d) => Values.IsNull(d) ? null : (object)(long)Values.ToDateTime(d).Year);
         db.CreateFunction("tsql_month", (object d) => Values.IsNull(d) ? null : (object)(long)Values.ToDateTime(d).Month);
         db.CreateFunction("tsql_day", (object d) => Values.IsNull(d) ? null : (object)(long)Values.ToDateTime(d).Day);
+        // SQLite's upper and lower change only the letters a to z.
+        db.CreateFunction("tsql_upper", (object s) => Values.IsNull(s) ? null : Values.ToText(s).ToUpperInvariant());
+        db.CreateFunction("tsql_lower", (object s) => Values.IsNull(s) ? null : Values.ToText(s).ToLowerInvariant());
         db.CreateFunction("tsql_space", (object n) => Values.IsNull(n) ? null : new string(' ', (int)Convert.ToInt64(n)));
         db.CreateFunction("fn_asi_convert_foreign_string", (object s) => Values.IsNull(s) ? null : FoldForeign(Values.ToText(s)));
     }

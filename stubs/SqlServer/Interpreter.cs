@@ -154,6 +154,7 @@ public partial class Engine
             var name = select.Into.BaseIdentifier.Value;
             if (name.StartsWith('#')) Sqlite($"DROP TABLE IF EXISTS temp.{Rewriter.Quote(session.TempName(name))}");
             var count = Sqlite(sql, scope);
+            CompareWithoutCase(name.StartsWith('#') ? "temp" : "main", name.StartsWith('#') ? session.TempName(name) : name);
             if (!name.StartsWith('#')) Sqlite($"INSERT INTO __objects(name, type) VALUES ({Rewriter.Literal(name)}, 'U')");
             w.Done(DoneToken(scope, inRpc), 0x0011, count);
             return;
@@ -168,6 +169,18 @@ public partial class Engine
         }
         w.Result(rs);
         w.Done(DoneToken(scope, inRpc), 0x0011, rs.Rows.Count);
+    }
+
+    /// <summary>SQLite's CREATE TABLE … AS keeps no collation; SQL Server's SELECT … INTO keeps it, so the table is made again with its text compared without case.</summary>
+    private void CompareWithoutCase(string schema, string table)
+    {
+        var columns = Query($"SELECT name, type FROM pragma_table_info({Rewriter.Literal(table)}, '{schema}')", null).Rows
+            .Select(c => $"{Rewriter.Quote((string)c[0])} {c[1]} COLLATE NOCASE");
+        var copy = Rewriter.Quote(table + "_into");
+        Sqlite($"CREATE {(schema == "temp" ? "TEMP " : "")}TABLE {copy} ({string.Join(", ", columns)})");
+        Sqlite($"INSERT INTO {schema}.{copy} SELECT * FROM {schema}.{Rewriter.Quote(table)}");
+        Sqlite($"DROP TABLE {schema}.{Rewriter.Quote(table)}");
+        Sqlite($"ALTER TABLE {schema}.{copy} RENAME TO {Rewriter.Quote(table)}");
     }
 
     #region EXEC

@@ -23,8 +23,8 @@ public class Rewriter : TSqlFragmentVisitor
     {
         ["ISNULL"] = "ifnull", ["LEN"] = "tsql_len", ["GETDATE"] = "tsql_getdate", ["CHARINDEX"] = "tsql_charindex",
         ["SUBSTRING"] = "substr", ["DB_NAME"] = "tsql_db_name", ["USER_NAME"] = "tsql_user_name", ["ISNUMERIC"] = "tsql_isnumeric",
-        ["DATALENGTH"] = "length", ["NEWID"] = "tsql_newid", ["LTRIM"] = "ltrim", ["RTRIM"] = "rtrim", ["UPPER"] = "upper",
-        ["LOWER"] = "lower", ["REPLACE"] = "tsql_replace", ["ABS"] = "abs", ["ROUND"] = "round", ["COALESCE"] = "coalesce",
+        ["DATALENGTH"] = "length", ["NEWID"] = "tsql_newid", ["LTRIM"] = "ltrim", ["RTRIM"] = "rtrim", ["UPPER"] = "tsql_upper",
+        ["LOWER"] = "tsql_lower", ["REPLACE"] = "tsql_replace", ["ABS"] = "abs", ["ROUND"] = "round", ["COALESCE"] = "coalesce",
         ["YEAR"] = "tsql_year", ["MONTH"] = "tsql_month", ["DAY"] = "tsql_day", ["SPACE"] = "tsql_space"
     };
 

@@ -88,9 +88,30 @@ namespace iMerge.Tests
                 using (imerge)
                 using (finder)
                 {
-                    List<string[]> Groups(bool check) => Find(finder, "Name.LAST_NAME+Name.FIRST_NAME", check).Where(g => g.Any(id => id.StartsWith("64"))).ToList();
+                    List<string[]> Groups(bool check) => Find(finder, "UPPER(Name.LAST_NAME+Name.FIRST_NAME)", check).Where(g => g.Any(id => id.StartsWith("64"))).ToList();
                     Assert.Empty(Groups(false));
                     Assert.Equal(new[] { new[] { "641", "642" } }, Groups(true));
+                }
+            }
+        }
+
+        [Fact]
+        public void NamesThatDifferOnlyInCaseAreListedTogether()
+        {
+            AddName("651", "Smith", "John");
+            AddName("652", "SMITH", "John");
+            using (var dialogs = new Dialogs())
+            {
+                var (imerge, finder) = Open(dialogs);
+                using (imerge)
+                using (finder)
+                {
+                    Find(finder, "Name.LAST_NAME+Name.FIRST_NAME");
+                    var tree = Dialogs.Field<TreeView>(finder, "treeViewResults");
+                    var lists = tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Nodes.Cast<TreeNode>().Select(id => id.Text).Where(id => id.StartsWith("65")).ToArray())
+                                    .Where(ids => ids.Length > 0).ToList();
+                    Assert.NotEmpty(lists);
+                    Assert.All(lists, ids => Assert.Equal(new[] { "651", "652" }, ids));
                 }
             }
         }
