@@ -40,6 +40,9 @@ namespace Zenlelix.IdupeFinder.Scripts {
 
             Write("GRANT SELECT,INSERT,UPDATE,DELETE ON [dbo].[zenlelix_iMerge_DuplicateFinder] TO IMIS\r\n\r\n");
 
+            Write("IF NOT EXISTS (SELECT * FROM dbo.Gen_Tables WHERE TABLE_NAME LIKE 'CSICONFIG/IDUPEFINDER%')\r\n");
+            Write("BEGIN\r\n");
+
             Write(" INSERT dbo.zenlelix_iMerge_DuplicateFinder(TABLE_NAME, CODE, DESCRIPTION) VALUES ('CSICONFIG/IDUPEFINDER','CHECKFORFOREIGNCHARACTERS/1','N')\r\n");
             Write(" INSERT dbo.zenlelix_iMerge_DuplicateFinder(TABLE_NAME, CODE, DESCRIPTION) VALUES ('CSICONFIG/IDUPEFINDER','COUNTER','1')\r\n");
             Write(" INSERT dbo.zenlelix_iMerge_DuplicateFinder(TABLE_NAME, CODE, DESCRIPTION) VALUES ('CSICONFIG/IDUPEFINDER','DUPLICATERECORDCHECKFORMULA/1','UPPER((SUBSTRING(Name.ZIP,1,5) + (CASE WHEN Name.LAST_NAME<>'''' THEN (SUBSTRING(Name.LAST_NAME,1,4) + SUBSTRING(Name.FIRST_NAME,1,1)) ELSE SUBSTRING(Name.COMPANY,1,5) END)))')\r\n");
@@ -47,6 +50,7 @@ namespace Zenlelix.IdupeFinder.Scripts {
             Write(" INSERT dbo.zenlelix_iMerge_DuplicateFinder(TABLE_NAME, CODE, DESCRIPTION) VALUES ('CSICONFIG/IDUPEFINDER','FINDLISTFIELDS/1','Name.ID, Name.FULL_NAME, Name.TITLE, Name.COMPANY, Name_Address.ADDRESS_1, Name.MEMBER_TYPE, Name.PREVIOUS_MT, Name.LAST_FIRST, Name.EMAIL, Name.DATE_ADDED, Name.LAST_UPDATED, Name.MT_CHANGE_DATE, Name_Address.LAST_UPDATED, Name.PAID_THRU, Name.JOIN_DATE')\r\n");
             Write(" INSERT dbo.zenlelix_iMerge_DuplicateFinder(TABLE_NAME, CODE, DESCRIPTION) VALUES ('CSICONFIG/IDUPEFINDER','FINDLISTMAXIMUM/1','5000')\r\n");
             Write(" INSERT dbo.zenlelix_iMerge_DuplicateFinder(TABLE_NAME, CODE, DESCRIPTION) VALUES ('CSICONFIG/IDUPEFINDER','PROFILE/1','ZENLELIX Default Duplicate Search')\r\n\r\n");
+            Write("END\r\n");
 
             Write("END\r\n");
             Write("GO\r\n");

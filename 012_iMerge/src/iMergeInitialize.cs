@@ -318,13 +318,20 @@ namespace iMerge
 						}
 					}
 
-                    // The script provider builds this table. No result is checked, so this path
-                    // ends in true.
+                    // The script provider builds this table; a failing batch gives false.
                     if (dupe)
                     {
                         var schemaData = new SchemaData();
                         var sqlScriptsProvider = CServiceLocator.GetInstance<ISqlScriptsProvider>();
-                        sqlScriptsProvider.RunSqlScripts(schemaData);
+                        try
+                        {
+                            sqlScriptsProvider.RunSqlScripts(schemaData);
+                        }
+                        catch (InvalidOperationException ex)
+                        {
+                            Log.AddError(ex.Message);
+                            return false;
+                        }
                     }
                 }
 			}

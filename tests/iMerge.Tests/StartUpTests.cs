@@ -44,6 +44,7 @@ namespace iMerge.Tests
         [Fact]
         public void StartUpPreparesTheDatabase()
         {
+            _db.Execute("INSERT Gen_Tables (TABLE_NAME, CODE, DESCRIPTION) VALUES ('CSICONFIG/IDUPEFINDER', 'PROFILE/1', 'Old settings')");
             using (var dialogs = new Dialogs("OK"))
             using (var form = Open(_db, dialogs: dialogs))
             {
@@ -54,6 +55,8 @@ namespace iMerge.Tests
                 Assert.Equal("4.4.3.0", _db.Scalar("SELECT ShortValue FROM System_Params WHERE ParameterName = 'ZENLELIX.iMerge.zenlelix_sp_iMerge_UpdateCommunications'"));
                 Assert.Equal(3, _db.Query("SELECT name FROM sys.procedures").Rows.Count);
                 Assert.Equal(System.Windows.Forms.Application.ProductVersion, _db.Scalar("SELECT ShortValue FROM System_Params WHERE ParameterName = 'ZENLELIX.iMerge.Version'"));
+                Assert.Equal("Old settings", _db.Scalar("SELECT DESCRIPTION FROM zenlelix_iMerge_DuplicateFinder WHERE CODE = 'PROFILE/1'"));
+                Assert.Equal(0, _db.Scalar("SELECT COUNT(*) FROM Gen_Tables"));
                 Assert.Equal(15, _db.Scalar("SELECT COUNT(*) FROM sys.database_permissions WHERE OBJECT_NAME(major_id) IN ('EventGuest','EventRegistrant','EventRegistrationAnswer')"));
             }
         }

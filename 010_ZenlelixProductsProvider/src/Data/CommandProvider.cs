@@ -139,10 +139,10 @@ namespace Zenlelix.Products.Provider.Data
                             throw new InvalidProgramException();
                         }
 
-                        // Only DbType and Size are copied, so parameters carry no name or value;
-                        // ODBC and OLE DB bind by position, while SQL Server needs names.
+                        currentParameter.ParameterName = parameter.ParameterName;
                         currentParameter.DbType = parameter.DbType;
                         currentParameter.Size = parameter.Size;
+                        currentParameter.Value = parameter.Value;
                         result.Parameters.Add(currentParameter);
                     }
                 }

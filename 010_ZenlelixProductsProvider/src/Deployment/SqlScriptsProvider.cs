@@ -23,8 +23,8 @@ namespace Zenlelix.Products.Provider.Deployment
             var lines = System.Environment.NewLine;
             var sqlScripts = schemaData.TransformText();
             // Splitting on '\n' alone and stripping '\r' per line accepts both CRLF and LF
-            // scripts.
-            var arrayBlock = sqlScripts.Split('\n');
+            // scripts. The end of the script ends its final batch as a GO line would.
+            var arrayBlock = (sqlScripts + lines + "GO").Split('\n');
             var secctionBlock = string.Empty;
             for (long i = 0; i < arrayBlock.Length; i++)
             {
@@ -39,19 +39,18 @@ namespace Zenlelix.Products.Provider.Deployment
                 {
                     secctionBlock += string.Format("{0}{1}", sqlScripts, lines);
                 }
-                else
+                else if (secctionBlock.Trim().Length > 0)
                 {
-                    // Text after the last GO is never executed, so a script must end with GO for
-                    // its final batch to run.
                     var command = new CCommand { CommandText = secctionBlock };
                     try
                     {
-                        // Failures are swallowed so one failing batch does not stop the rest of
-                        // the deployment.
+                        // A failing batch stops the deployment, so no later batch runs on a
+                        // schema that is only partly applied.
                         _commandProvider.ExecuteNonQuery(command);
                     }
-                    catch
+                    catch (System.Exception exception)
                     {
+                        throw new System.InvalidOperationException("A deployment batch failed:" + lines + secctionBlock, exception);
                     }
                     secctionBlock = string.Empty;
                 }
