@@ -117,6 +117,51 @@ namespace iMerge.Tests
         }
 
         [Fact]
+        public void FormulasThatAreMoreThanOneExpressionAreRefused()
+        {
+            AddName("661", "Hill", "Amy");
+            AddName("662", "Hill", "Amy");
+            using (var dialogs = new Dialogs("OK"))
+            {
+                var (imerge, finder) = Open(dialogs);
+                using (imerge)
+                using (finder)
+                {
+                    Find(finder, "Name.LAST_NAME");
+                    Dialogs.Field<TextBox>(finder, "textBoxDuplicateRecordCheckFormula").Text = "Name.LAST_NAME SELECT 1";
+                    Dialogs.Field<Button>(finder, "buttonFind").PerformClick();
+                    Assert.Contains(dialogs.Messages, m => m.Contains("must be a single expression"));
+                    Dialogs.Field<TextBox>(finder, "textBoxDuplicateRecordCheckFormula").Text = "Name.LAST_NAME";
+                    Dialogs.Field<TextBox>(finder, "textBoxDuplicateRecordFilterFormula").Text = "Name.STATUS = 'A' SELECT 1";
+                    Dialogs.Field<Button>(finder, "buttonFind").PerformClick();
+                    Assert.Contains(dialogs.Messages, m => m.Contains("must be a single condition"));
+                    Dialogs.Field<TextBox>(finder, "textBoxDuplicateRecordFilterFormula").Text = "AND Name.STATUS = 'A'";
+                    Dialogs.Field<Button>(finder, "buttonFind").PerformClick();
+                    Assert.Contains("661", Dialogs.Field<DataTable>(finder, "_dataTable").Rows.Cast<DataRow>().Select(r => (string)r["ID"]));
+                }
+            }
+        }
+
+        [Fact]
+        public void PriorityPreferenceIsReadBackUnderADayFirstCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-GB");
+                var preferences = CServiceLocator.GetInstance<Zenlelix.IdupeFinder.Domain.Application.IPriorityPreferenceProvider>();
+                preferences.Update(new Zenlelix.IdupeFinder.Domain.Application.CPriorityPreference { Date = new System.DateTime(2026, 3, 4), Days = 1.5 });
+                var read = preferences.GetItem();
+                Assert.Equal(new System.DateTime(2026, 3, 4), read.Date);
+                Assert.Equal(1.5, read.Days);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void DefaultFillsTheProfileFromTheImisDefaultsWithoutTheForeignCharacterFunction()
         {
             using (var dialogs = new Dialogs())
@@ -131,6 +176,9 @@ namespace iMerge.Tests
                     Assert.Equal("500", Dialogs.Field<TextBox>(finder, "textBoxFindListMaximum").Text);
                     Assert.Equal("Name.ID,Name.FULL_NAME", Dialogs.Field<TextBox>(finder, "textBoxFindListFields").Text);
                     Assert.Equal("(UPPER(Name.LAST_NAME+Name.FIRST_NAME))", Dialogs.Field<TextBox>(finder, "textBoxDuplicateRecordCheckFormula").Text);
+
+                    _db.Execute("UPDATE System_Params SET ShortValue = NULL WHERE ParameterName = 'Member_Control.FindListMaximum'");
+                    Assert.Equal(0, CServiceLocator.GetInstance<Zenlelix.IdupeFinder.Domain.MemberControl.IFindListMaximumProvider>().GetItem());
                 }
             }
         }
@@ -193,6 +241,7 @@ namespace iMerge.Tests
                 var profile = new CProfile { Name = "Surname", Settings = new CSettings { FindListMaximum = 50, FindListFields = "Name.ID", DuplicateRecordCheckFormula = "Name.LAST_NAME", DuplicateRecordFilterFormula = "", CheckForForeignCharacters = "N" } };
                 profile.SequenceNumber = profiles.Add(profile);
                 ((CSettings)profile.Settings).DuplicateRecordCheckFormula = "Name.LAST_NAME+Name.ZIP";
+                ((CSettings)profile.Settings).DuplicateRecordFilterFormula = null;
                 profiles.Update(profile);
 
                 var saved = profiles.GetItem(profile.SequenceNumber);

@@ -27,15 +27,14 @@ namespace Zenlelix.IdupeFinder.Provider.Application
             bool.TryParse(CRegistry.GetSetting(_registryPath, "IsEnabled"), out isEnabled);
 
             DateTime date;
-            // The date is written in invariant culture but parsed with the current culture, so
-            // round-tripping relies on the two agreeing.
-            if (!DateTime.TryParse(CRegistry.GetSetting(_registryPath, "Date"), out date))
+            // The date is written and parsed in invariant culture.
+            if (!DateTime.TryParse(CRegistry.GetSetting(_registryPath, "Date"), CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
             {
                 date = DateTime.Today.AddDays(-100);
             }
 
-            long days;
-            if (!long.TryParse(CRegistry.GetSetting(_registryPath, "Days"), out days))
+            double days;
+            if (!double.TryParse(CRegistry.GetSetting(_registryPath, "Days"), NumberStyles.Float, CultureInfo.InvariantCulture, out days))
             {
                 days = 100;
             }

@@ -19,9 +19,7 @@ namespace Zenlelix.IdupeFinder.Provider.Application
                 {
                     CommandText = _commandText
                 };
-                // The parameter is declared as varchar(10), so longer values are cut to 10
-                // characters before matching.
-                command.Parameters.Add("@WEB_LOGIN", SqlDbType.VarChar, 10).Value = WebLogin;
+                command.Parameters.Add("@WEB_LOGIN", SqlDbType.VarChar).Value = WebLogin;
                 return command;
             }
         }

@@ -16,7 +16,7 @@ namespace Zenlelix.IdupeFinder.Provider.MemberControl
 
             if (reader.Read())
             {
-                var strResult = (string)reader[0];
+                var strResult = reader[0] as string;
                 if (!String.IsNullOrEmpty(strResult))
                 {
                     // On failure TryParse sets result to 0, so the default still holds.

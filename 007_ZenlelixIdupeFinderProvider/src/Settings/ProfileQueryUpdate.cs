@@ -33,8 +33,8 @@ namespace Zenlelix.IdupeFinder.Provider.Settings
                 command.Parameters.Add("@FindListMaximum", SqlDbType.VarChar, 4000).Value = Profile.Settings.FindListMaximum;
                 command.Parameters.Add("@FindListFields", SqlDbType.VarChar, 4000).Value = Profile.Settings.FindListFields;
                 command.Parameters.Add("@DuplicateRecordCheckFormula", SqlDbType.VarChar, 4000).Value = Profile.Settings.DuplicateRecordCheckFormula;
-                command.Parameters.Add("@DuplicateRecordFilterFormula", SqlDbType.VarChar, 4000).Value = Profile.Settings.DuplicateRecordFilterFormula;
-                command.Parameters.Add("@CheckForForeignCharacters", SqlDbType.VarChar, 4000).Value = Profile.Settings.CheckForForeignCharacters;
+                command.Parameters.Add("@DuplicateRecordFilterFormula", SqlDbType.VarChar, 4000).Value = (Profile.Settings.DuplicateRecordFilterFormula ?? string.Empty);
+                command.Parameters.Add("@CheckForForeignCharacters", SqlDbType.VarChar, 4000).Value = (Profile.Settings.CheckForForeignCharacters ?? string.Empty);
                 return command;
             }
         }

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Microsoft.SqlServer.TransactSql.ScriptDom;
 using Zenlelix.Domain.Data;
 using Zenlelix.IdupeFinder.Domain;
 using Zenlelix.IdupeFinder.Domain.Validations;
@@ -55,6 +57,12 @@ namespace Zenlelix.IdupeFinder.Provider.Validations
             if (!ValidateListFields(fields, ref message))
                 return false;
 
+            if (!IsSingleExpression(text, false))
+            {
+                message = "The Duplicate Record Check Formula must be a single expression.";
+                return false;
+            }
+
             try
             {
                 var query = new FormulaInfoQueryDuplicateRecordCheckFormula
@@ -79,6 +87,12 @@ namespace Zenlelix.IdupeFinder.Provider.Validations
             var fields = ParseListFields(text);
             if (!ValidateListFields(fields, ref message))
                 return false;
+
+            if (!IsSingleExpression(text.StartsWith("AND ", StringComparison.CurrentCultureIgnoreCase) ? text.Substring(4) : text, true))
+            {
+                message = "The Duplicate Record Filter Formula must be a single condition.";
+                return false;
+            }
             
             try
             {
@@ -100,6 +114,24 @@ namespace Zenlelix.IdupeFinder.Provider.Validations
         #endregion
 
         #region Helpers
+
+        /// <summary>
+        /// A formula is pasted into the duplicate queries, so it must be one expression (or one
+        /// condition) and nothing after it.
+        /// </summary>
+        private static bool IsSingleExpression(string text, bool condition)
+        {
+            IList<ParseError> errors;
+            var parser = new TSql150Parser(true);
+            using (var reader = new StringReader(text))
+            {
+                if (condition)
+                    parser.ParseBooleanExpression(reader, out errors);
+                else
+                    parser.ParseExpression(reader, out errors);
+            }
+            return errors.Count == 0;
+        }
 
         private static List<IField> ParseListFields(string text)
         {
@@ -210,7 +242,7 @@ namespace Zenlelix.IdupeFinder.Provider.Validations
             fields = fields.Where(f => f.Column.Equals("ID", StringComparison.CurrentCultureIgnoreCase)).ToList();
             fieldsListName.AddRange(fields.Select(f => f.Table).Distinct());
 
-            if (fieldsListName.Select(s => s).Distinct().Count() <= 1)
+            if (fieldsListName.Select(s => s.ToUpper().Trim()).Distinct().Count() <= 1)
                 return true;
 
             var fieldsString = string.Join(", ", fieldsListName.Select(s => s.ToUpper().Trim()).Distinct().ToList().Select(s => s).OrderBy(s => s));
