@@ -86,7 +86,8 @@ INSERT Subscriptions (ID, BT_ID, PRODUCT_CODE) VALUES ('{duplicateId}', '{duplic
             AddName("932");
             _db.Execute(@"
 INSERT Cert_Register (SEQN, STUDENT_ID, BT_ID, REGISTRATION_ITEM, REQUIREMENT_TYPE, REG_TYPE, ACTIVITY_SEQN, PROGRAM_REG_SEQN) VALUES (31, '932', '932', 'CPA', 1, 'P', 0, 0)
-INSERT Cert_Register (SEQN, STUDENT_ID, BT_ID, REGISTRATION_ITEM, REQUIREMENT_TYPE, REG_TYPE, ACTIVITY_SEQN, PROGRAM_REG_SEQN) VALUES (32, '931', '931', 'CPA', 1, 'P', 0, 0)");
+INSERT Cert_Register (SEQN, STUDENT_ID, BT_ID, REGISTRATION_ITEM, REQUIREMENT_TYPE, REG_TYPE, ACTIVITY_SEQN, PROGRAM_REG_SEQN) VALUES (32, '931', '931', 'CPA', 1, 'P', 0, 5)
+INSERT Cert_Register (SEQN, STUDENT_ID, BT_ID, REGISTRATION_ITEM, REQUIREMENT_TYPE, REG_TYPE, ACTIVITY_SEQN, PROGRAM_REG_SEQN) VALUES (33, '939', '939', 'CMA', 1, 'P', 0, 0)");
             using (var dialogs = new Dialogs())
             using (var form = StartUpTests.Open(_db, dialogs: dialogs))
             {
@@ -101,6 +102,7 @@ INSERT Cert_Register (SEQN, STUDENT_ID, BT_ID, REGISTRATION_ITEM, REQUIREMENT_TY
                 Assert.Equal(1, _db.Scalar("SELECT COUNT(*) FROM zenlelix_MergedRecords WHERE DuplicateID = '932'"));
                 Assert.Equal(32, _db.Scalar("SELECT SEQN FROM Cert_Register WHERE STUDENT_ID = '931'"));
                 Assert.Equal(0, _db.Scalar("SELECT COUNT(*) FROM Cert_Register WHERE SEQN = 31"));
+                Assert.Equal(0, _db.Scalar("SELECT PROGRAM_REG_SEQN FROM Cert_Register WHERE SEQN = 33"));
             }
         }
 
@@ -271,7 +273,18 @@ INSERT Name_Security (ID, WEB_LOGIN) VALUES ('101', 'ann')
 INSERT Name_Security (ID, WEB_LOGIN) VALUES ('102', 'ann.smith')
 INSERT Name_Security_Groups (ID, SECURITY_GROUP) VALUES ('101', 'MEMBER')
 INSERT Name_Security_Groups (ID, SECURITY_GROUP) VALUES ('102', 'MEMBER')
-INSERT Name_Security_Groups (ID, SECURITY_GROUP) VALUES ('102', 'EDITOR')");
+INSERT Name_Security_Groups (ID, SECURITY_GROUP) VALUES ('102', 'EDITOR')
+INSERT Relationship (ID, TARGET_ID, RELATION_TYPE) VALUES ('101', 'T1', '_ORG-ADMIN')
+INSERT Relationship (ID, TARGET_ID, RELATION_TYPE) VALUES ('101', 'T1', '_ORG-ADMIN')
+INSERT Relationship (ID, TARGET_ID, RELATION_TYPE) VALUES ('102', 'T2', '_ORG-ADMIN')
+INSERT Relationship (ID, TARGET_ID, RELATION_TYPE) VALUES ('102', 'T2', '_ORG-ADMIN')
+INSERT Cmty_Email_Notification (ID, COMMUNITY_SEQ, NOTIFICATION_TYPE, STATUS, NOTIFICATION_FREQ) VALUES ('101', 1, 'POST', 'ACT', 'DAILY')
+INSERT Cmty_Email_Notification (ID, COMMUNITY_SEQ, NOTIFICATION_TYPE, STATUS, NOTIFICATION_FREQ) VALUES ('102', 1, 'POST', 'INA', 'DAILY')
+INSERT Meet_Master (MEETING, TOTAL_REGISTRANTS, TOTAL_CANCELATIONS, HEAD_COUNT) VALUES ('CONF', 2, 1, 2)
+INSERT Orders (ORDER_NUMBER, ST_ID, BT_ID, STATUS) VALUES (1001, '102', '102', 'CT')
+INSERT Orders (ORDER_NUMBER, ST_ID, BT_ID) VALUES (1002, '101', '101')
+INSERT Order_Meet (ORDER_NUMBER, MEETING) VALUES (1001, 'CONF')
+INSERT Order_Meet (ORDER_NUMBER, MEETING) VALUES (1002, 'CONF')");
             using (var dialogs = new Dialogs("OK"))
             using (var form = StartUpTests.Open(_db, dialogs: dialogs))
             {
@@ -282,7 +295,7 @@ INSERT Name_Security_Groups (ID, SECURITY_GROUP) VALUES ('102', 'EDITOR')");
                 var log = string.Join("\n", dialogs.Messages) + "\n" + DetailedLog();
                 Assert.True(0 == (int)_db.Scalar("SELECT COUNT(*) FROM Name WHERE ID = '102'"), log);
                 Assert.Equal("101", _db.Scalar("SELECT ID FROM Activity WHERE SEQN = 1"));
-                Assert.Equal("101", _db.Scalar("SELECT ST_ID FROM Orders"));
+                Assert.Equal("101", _db.Scalar("SELECT ST_ID FROM Orders WHERE ORDER_NUMBER = 1000"));
                 Assert.Equal("101", _db.Scalar("SELECT BT_ID FROM Trans"));
                 Assert.Equal(2, _db.Scalar("SELECT COUNT(*) FROM CommunicationPreference WHERE ID = '101'"));
                 Assert.Equal(0, _db.Scalar("SELECT COUNT(*) FROM CommunicationPreference WHERE ID = '102'"));
@@ -290,6 +303,27 @@ INSERT Name_Security_Groups (ID, SECURITY_GROUP) VALUES ('102', 'EDITOR')");
                 Assert.Equal(2, _db.Scalar("SELECT COUNT(*) FROM Name_Security_Groups WHERE ID = '101'"));
                 Assert.Equal(1, _db.Scalar("SELECT COUNT(*) FROM zenlelix_MergedRecords WHERE DuplicateID = '102' AND MergeToID = '101' AND UserName = 'MANAGER'"));
                 Assert.True((int)_db.Scalar("SELECT COUNT(*) FROM Name_Log WHERE ID = '101'") > 0);
+                Assert.Equal(2, _db.Scalar("SELECT COUNT(*) FROM Relationship WHERE ID = '101' AND TARGET_ID = 'T1'"));
+                Assert.Equal(2, _db.Scalar("SELECT COUNT(*) FROM Relationship WHERE ID = '101' AND TARGET_ID = 'T2'"));
+                Assert.Equal(1, _db.Scalar("SELECT COUNT(*) FROM Cmty_Email_Notification WHERE ID IN ('101', '102')"));
+                Assert.Equal(0, _db.Scalar("SELECT COUNT(*) FROM Order_Meet WHERE ORDER_NUMBER = 1001"));
+                Assert.Equal("1 0 1", _db.Scalar("SELECT CAST(TOTAL_REGISTRANTS AS varchar) + ' ' + CAST(TOTAL_CANCELATIONS AS varchar) + ' ' + CAST(HEAD_COUNT AS varchar) FROM Meet_Master WHERE MEETING = 'CONF'"));
+            }
+        }
+
+        [Fact]
+        public void IdsWithAQuoteAreMerged()
+        {
+            AddName("O''1");
+            AddName("O''2");
+            _db.Execute("INSERT Name_Volunteer (ID) VALUES ('O''2')");
+            using (var dialogs = new Dialogs("OK"))
+            using (var form = StartUpTests.Open(_db, dialogs: dialogs))
+            {
+                Merge(form, "O'2", "O'1");
+
+                Assert.True(1 == (int)_db.Scalar("SELECT COUNT(*) FROM zenlelix_MergedRecords WHERE DuplicateID = 'O''2'"), string.Join("\n", dialogs.Messages));
+                Assert.Equal("O'1", _db.Scalar("SELECT ID FROM Name_Volunteer"));
             }
         }
     }

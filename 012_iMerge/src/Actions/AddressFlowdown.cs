@@ -104,7 +104,7 @@ namespace iMerge.Actions
 
                 if (!string.IsNullOrEmpty(logString))
                 {
-                    _logFileds = logString.Split(',').ToList();
+                    _logFileds = logString.Split(',').Select(f => f.Trim()).ToList();
                 }
             }
         }
@@ -213,9 +213,8 @@ namespace iMerge.Actions
             //The merge-to record primary address attributes
             DataTable MergeTable = SQL.SQLQuery(string.Format("SELECT " + sb.ToString() + " from Name_Address INNER JOIN Name ON Name.MAIL_ADDRESS_NUM = Name_Address.ADDRESS_NUM Where Name.ID = '{0}'", Escape(mergeToID)));
 
-            // Rows[0] throws when the merge-to record has no mail address, so this null check
-            // never guards the empty case. That exception is reported as a validation failure.
-            if (MergeTable.Rows[0] != null)
+            // A merge-to record with no mail address has nothing to flow down.
+            if (MergeTable.Rows.Count > 0)
             {
                 foreach (System.Data.DataRow dr in DupAddTable.Rows)
                 {
@@ -223,7 +222,7 @@ namespace iMerge.Actions
                     {
                         // One update for each copied column of each matched child address, keyed
                         // by ADDRESS_NUM.
-                        AddressOrderFlowdownObject uo = new AddressOrderFlowdownObject("Name_Address." + dc.ToString(), "Name_Address.ADDRESS_NUM = '" + Escape(dr["ADDRESS_NUM"].ToString()) + "'", MergeTable.Rows[0][dc].ToString());
+                        AddressOrderFlowdownObject uo = new AddressOrderFlowdownObject("Name_Address." + dc.ToString(), "Name_Address.ADDRESS_NUM = '" + Escape(dr["ADDRESS_NUM"].ToString()) + "'", MergeTable.Rows[0][dc] is DBNull ? null : MergeTable.Rows[0][dc].ToString());
 
                         _updateObjects.Add(uo);
                     }
@@ -321,7 +320,7 @@ namespace iMerge.Actions
             string whereClause = uo._whereClause;
 
             string new_value = uo._newValue;
-            // A null value is written as an empty string, never as SQL NULL.
+            // A null value is logged as an empty string and written as SQL NULL.
             if (new_value == null)
             {
                 new_value = "";
@@ -338,10 +337,8 @@ namespace iMerge.Actions
                 if (_logFileds.Contains(table_field))
                 {
                     string old_value = SQL.SQLScalarQuery("SELECT " + field + " FROM " + table + " WHERE " + whereClause);
-                    // A change is logged whenever the old value is non-empty, even when the new
-                    // value is empty. A change from empty to a value is not logged.
-                    if ((!string.IsNullOrEmpty(old_value) && !string.IsNullOrEmpty(new_value))
-                        || (!string.IsNullOrEmpty(old_value) && string.IsNullOrEmpty(new_value)))
+                    // Only a value that changes is logged.
+                    if ((old_value ?? string.Empty) != new_value)
                     {
                         // uo.FindID() supplies the ID the log row is stored under. The old and new
                         // values are escaped inline, but the field name is inserted as it stands.
@@ -360,7 +357,7 @@ namespace iMerge.Actions
                 {
                     _flowdownSql += " ";
                 }
-                _flowdownSql += "UPDATE " + table + " SET " + field + " = '" + new_value.Replace("'", "''") + "' WHERE " + whereClause;
+                _flowdownSql += "UPDATE " + table + " SET " + field + " = " + (uo._newValue == null ? "NULL" : "'" + new_value.Replace("'", "''") + "'") + " WHERE " + whereClause;
                 return true;
             }
             catch (Exception e)

@@ -123,13 +123,13 @@ namespace iMerge.Actions
                 #endregion
 
 
-                // Program registrations pointing at the losing registration's PROGRAM_REG_SEQN are
-                // moved to the kept one, unless both already share it.
+                // The merged records' program registrations pointing at the losing registration's
+                // PROGRAM_REG_SEQN are moved to the kept one, unless both already share it.
                 if (dca._certToKeep._programRegSeqn != dca._certToDelete._programRegSeqn)
                 {
                     #region Student_Reg SQL
 
-                    studentRegSQL = string.Format("UPDATE Cert_Register Set PROGRAM_REG_SEQN = " + dca._certToKeep._programRegSeqn + " where PROGRAM_REG_SEQN = {0}", dca._certToDelete._programRegSeqn);
+                    studentRegSQL = string.Format("UPDATE Cert_Register Set PROGRAM_REG_SEQN = " + dca._certToKeep._programRegSeqn + " where PROGRAM_REG_SEQN = {0} and STUDENT_ID in ('{1}', '{2}')", dca._certToDelete._programRegSeqn, mergeToID.Replace("'", "''"), duplicateID.Replace("'", "''"));
                     nStudentRegResult = SQL.SQLNonQuery(studentRegSQL);
 
                     #endregion

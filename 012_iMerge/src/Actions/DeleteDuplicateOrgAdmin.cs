@@ -46,12 +46,11 @@ namespace iMerge.Actions
 
                 table = SQL.SQLQuery(query, parameters);
 
-                // Builds one entry for each TARGET_ID held by more than one _ORG-ADMIN row across
-                // the two IDs. Run only checks whether this list is empty, so the bool values
-                // themselves are never read.
+                // Builds one entry for each TARGET_ID that both IDs administer. Run only checks
+                // whether this list is empty, so the bool values themselves are never read.
                 duplicateTargetId = table.AsEnumerable()
                              .GroupBy(t => t.Field<string>("TARGET_ID"))
-                             .Where(t => t.Count() > 1)
+                             .Where(t => t.Select(r => r.Field<string>("ID")).Distinct().Count() > 1)
                              .Select(t => t.Any())
                              .ToList();
 
@@ -125,7 +124,7 @@ namespace iMerge.Actions
                                          FROM Relationship 
                                          WHERE ID IN ('{1}','{2}') 
                                          AND RELATION_TYPE = '_ORG-ADMIN' 
-                                         GROUP BY TARGET_ID HAVING COUNT(*) > 1)";
+                                         GROUP BY TARGET_ID HAVING COUNT(DISTINCT ID) > 1)";
 
             try
             {

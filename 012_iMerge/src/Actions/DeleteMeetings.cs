@@ -217,7 +217,7 @@ namespace iMerge.Actions
                                             SET Total_Registrants = Total_Registrants-1, 
                                                 Total_Cancelations=Total_Cancelations-1, 
                                                 Head_Count=Head_Count-1  
-                                            FROM Meet_master where MEETING IN (SELECT OrderMEET = MEETING FROM Order_Meet WHERE (ORDER_NUMBER = '{0}'))", orderID));
+                                            FROM Meet_master where MEETING = '{0}'", EscapeSql(meetingName)));
 
 
 

@@ -86,13 +86,12 @@ namespace iMerge.Actions
                                 IF EXISTS(SELECT 1 FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = @tblName 
                                 AND COLUMN_NAME = @colName) 
                                 BEGIN 
-                                SET @sql = 'UPDATE '+@tblName+' SET '+@colName+'='''+@mergeToID+''' WHERE '+@colName+' = '''+@dupID+'''' 
+                                SET @sql = 'UPDATE '+@tblName+' SET '+@colName+'='''+REPLACE(@mergeToID,'''','''''')+''' WHERE '+@colName+' = '''+REPLACE(@dupID,'''','''''')+'''' 
                                 EXEC(@sql) 
                                 End ";
 
-            // Quotes are doubled once here for the outer literal. The dynamic UPDATE doubles them
-            // again with its own triple quotes, so an ID like O'B ends up as a correctly quoted
-            // literal inside EXEC.
+            // Quotes are doubled once here for the outer literal, and REPLACE doubles them again
+            // for the literal inside EXEC, so an ID like O'B stays one quoted value.
             query = query.Replace("{MERGE}", mergeToID.Replace("'", "''"));
             query = query.Replace("{DUP}", duplicateID.Replace("'", "''"));
 
@@ -268,9 +267,8 @@ namespace iMerge.Actions
                 }
             }
 
-            // Rows.Count is 1 for a COUNT(*) query even when the count is zero. This test is
-            // therefore always true, and the SOLICITOR_ID update always runs.
-            if (SQL.SQLQuery("SELECT COUNT(*) AS Counter FROM Trans WHERE (SOURCE_SYSTEM = 'FR')", null).Rows.Count > 0)
+            // The SOLICITOR_ID update runs only when some transactions come from 'FR'.
+            if (Convert.ToInt32(SQL.SQLQuery("SELECT COUNT(*) AS Counter FROM Trans WHERE (SOURCE_SYSTEM = 'FR')", null).Rows[0][0]) > 0)
             {
                 sql = string.Format("UPDATE Trans Set SOLICITOR_ID= '{0}' where SOLICITOR_ID = '{1}'", safeMergeToID,
                     safeDuplicateID);
@@ -324,9 +322,9 @@ namespace iMerge.Actions
                     MessageBoxButtons.OK, MessageBoxIcon.Error, properties, duplicateID, mergeToID, CompanyMergeState.None);
                 throw (error);
             }
-            // The CO_ID transfer above has already set the survivor's CO_ID. This statement blanks
-            // the survivor's CO_ID with a single space when it still names the duplicate.
-            sql = string.Format("UPDATE Name Set CO_ID = ' ' WHERE ID = '{0}' and CO_ID = '{1}'", safeMergeToID, safeDuplicateID);
+            // The CO_ID transfer above has already turned a survivor's CO_ID that named the
+            // duplicate into the survivor's own ID. This statement blanks it with a single space.
+            sql = string.Format("UPDATE Name Set CO_ID = ' ' WHERE ID = '{0}' and CO_ID IN ('{0}', '{1}')", safeMergeToID, safeDuplicateID);
             try
             {
                 SQL.SQLNonQuery(sql);

@@ -131,9 +131,8 @@ namespace iMerge.Actions
                     "SELECT SHORTVALUE, LONGVALUE FROM SYSTEM_PARAMS WHERE ParameterName = 'Member_Control.LogFieldsString'", null);
             if (queryReturn.Rows.Count > 0)
             {
-                // LONGVALUE takes priority over SHORTVALUE. The list is comma-separated and
-                // entries are not trimmed, so "Name.A, Name.B" stores " Name.B" with a leading
-                // space, and that entry will never match.
+                // LONGVALUE takes priority over SHORTVALUE. The list is comma-separated, and
+                // spaces around each entry are dropped.
                 var fields = queryReturn.Rows[0]["LONGVALUE"].ToString();
                 if (string.IsNullOrEmpty(fields))
                 {
@@ -141,7 +140,7 @@ namespace iMerge.Actions
                 }
                 if (!string.IsNullOrEmpty(fields))
                 {
-                    _logFields = fields.Split(',').ToList();
+                    _logFields = fields.Split(',').Select(f => f.Trim()).ToList();
                 }
             }
         }
@@ -219,23 +218,20 @@ namespace iMerge.Actions
 
                 if (_logFields.Contains(fieldString))
                 {
-                    // This reduces to: old value not empty. An empty old value never gets a log
-                    // entry. A null _newValue throws here, but Validate filters out nulls first.
-                    if ((!string.IsNullOrEmpty(oldValueStr) && !string.IsNullOrEmpty(flowdown._newValue.ToString())) ||
-                        (!string.IsNullOrEmpty(oldValueStr) && string.IsNullOrEmpty(flowdown._newValue.ToString())))
+                    // Only a value that changes gets a log entry. A null _newValue throws here, but
+                    // Validate filters out nulls first.
+                    if ((oldValue ?? string.Empty).ToString() != flowdown._newValue.ToString())
                     {
                         string newNameLog =
-                            string.Format(
                                 string.Format(
                                     "INSERT INTO Name_Log(DATE_TIME, LOG_TYPE, SUB_TYPE, USER_ID, ID, LOG_TEXT)" +
                                     " VALUES (GETDATE(), 'CHANGE', 'CHANGE', '{0}', '{1}'," +
                                     " LEFT('{2}: ' + CAST('{3}' AS varchar(4000)) + ' -> ' + CAST({4} AS varchar(4000)), 255));",
                                     (properties.UserLogin ?? string.Empty).Replace("'", "''"), safeRecordId,
                                     fieldString,
-                                    oldValueStr, paramName)
-                                );
+                                    oldValueStr, paramName);
 
-                        fq.CommandText += string.Format(string.Format("{0}\n", newNameLog));
+                        fq.CommandText += string.Format("{0}\n", newNameLog);
                     }
                 }
 

@@ -60,8 +60,7 @@ namespace iMerge.Actions
         {
             try
             {
-                UpdateCertsFromDupeToMergeToId();
-                return true;
+                return UpdateCertsFromDupeToMergeToId();
             }
             catch (Exception error)
             {
@@ -106,8 +105,7 @@ namespace iMerge.Actions
 
             catch (Exception error)
             {
-                // Errors are logged and swallowed here, and false is returned. Run ignores that
-                // result, so a failed update still counts as success.
+                // Errors are logged here, and the false returned fails Run and the merge.
                 Log.AddError(error.Message + error.StackTrace);
                 return false;
             }

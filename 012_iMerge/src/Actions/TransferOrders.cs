@@ -151,12 +151,12 @@ namespace iMerge.Actions
                 ", BAR_CODE = '" + data.barCode.Replace("'", "''") + "'" +
                 " WHERE (ORDER_NUMBER = '" + (orderNumber ?? "").Replace("'", "''") + "') " +
                 " AND (BADGE_NUMBER = 1)");
-            // ADDRESS_3 is written only when the address 3 feature is active, and then to every
-            // badge on the order, not just badge 1.
+            // ADDRESS_3 is written only when the address 3 feature is active, and, like the other
+            // fields, to badge 1 only.
             if (_address3)
             {
                 SQL.SQLNonQuery("UPDATE Order_Badge SET ADDRESS_3 = '" + (data.address3).Replace("'", "''") + "' WHERE (ORDER_NUMBER = '" +
-                                orderNumber.Replace("'", "''") + "')");
+                                orderNumber.Replace("'", "''") + "') AND (BADGE_NUMBER = 1)");
             }
         }
 

@@ -75,14 +75,14 @@ namespace iMerge.Actions
             {
                 foreach (string id in _idsToUpdate)
                 {
-                    // The helpers catch their own errors and return false, and Run ignores that
-                    // result. A failed single update does not cancel the merge.
-                    DoNameCOMemberTypeTransfer(id, _newMemberType);
+                    // The helpers catch their own errors and return false, and a failed single
+                    // update cancels the merge.
+                    if (!DoNameCOMemberTypeTransfer(id, _newMemberType)) return false;
                 }
 
                 foreach (string id in _ordersToUpdate)
                 {
-                    DoOrdersCOMemberTypeTransfer(id, _newMemberType);
+                    if (!DoOrdersCOMemberTypeTransfer(id, _newMemberType)) return false;
                 }
                 return true;
             }

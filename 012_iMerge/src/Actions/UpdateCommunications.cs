@@ -63,10 +63,8 @@ namespace iMerge.Actions
         {
             try
             {
-                // The bool returned here is not checked. This method catches its own exceptions,
-                // so a failed EXEC does not reach the catch below.
-                UpdateCommunicationsFromDupeToMergeToId();
-                return true;
+                // This method catches its own exceptions, so a failed EXEC returns false here.
+                return UpdateCommunicationsFromDupeToMergeToId();
             }
             catch (Exception ex)
             {

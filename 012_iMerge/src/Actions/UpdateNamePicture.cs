@@ -60,7 +60,7 @@ namespace iMerge.Actions
                 // its own picture.
                 if (!string.IsNullOrEmpty(_pictureToMerge))
                 {
-                    UpdatePicFromDupeToMergeToId();
+                    return UpdatePicFromDupeToMergeToId();
                 }
                 return true;
             }

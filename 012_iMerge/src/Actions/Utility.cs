@@ -66,9 +66,8 @@ namespace iMerge.Actions
         public static bool IsAddress3Active()
         {
             string sql = "SELECT TOP 1 1 From INFORMATION_SCHEMA.COLUMNS where COLUMN_NAME = 'ADDRESS_3' AND TABLE_NAME='Name_Address'";
-            // TOP 1 1 gives an empty table when the column is absent, so Rows[0] throws rather
-            // than returning false; the false branch is reached only by a non-1 value.
-            if ((int)SQL.SQLQuery(sql, null).Rows[0][0] == 1)
+            // TOP 1 1 gives an empty table when the column is absent, and that is false.
+            if (SQL.SQLQuery(sql, null).Rows.Count > 0)
             {
                 return true;
             }
@@ -752,7 +751,8 @@ namespace iMerge.Actions
         }
 
         /// <summary>
-        /// Each call builds a new channel factory and channel over basic HTTP to the error service.
+        /// Each call builds a new channel factory and channel over basic HTTP to the error service;
+        /// closing the channel releases its factory.
         /// </summary>
         public static IErrorReporterService GetWCFChannel()
         {
@@ -766,7 +766,9 @@ namespace iMerge.Actions
             // Allows replies up to 6553600 bytes, above the binding default.
             basicBinding.MaxReceivedMessageSize = 6553600;
             ChannelFactory<IErrorReporterService> factory = new ChannelFactory<IErrorReporterService>(new ServiceEndpoint(syncContract, basicBinding, endpointAddress));
-            return factory.CreateChannel();
+            var channel = factory.CreateChannel();
+            ((IClientChannel)channel).Closed += (sender, e) => factory.Abort();
+            return channel;
         }
 
         /// <summary>
@@ -793,7 +795,9 @@ namespace iMerge.Actions
             string sMessage = "";
             try
             {
-                result = GetWCFChannel().ReportError(report, ref sMessage);
+                var channel = GetWCFChannel();
+                using ((IClientChannel)channel)
+                    result = channel.ReportError(report, ref sMessage);
             }
             catch (Exception)
             {}
@@ -823,7 +827,9 @@ namespace iMerge.Actions
             string sMessage = "";
             try
             {
-                result = GetWCFChannel().ReportError(report, ref sMessage);
+                var channel = GetWCFChannel();
+                using ((IClientChannel)channel)
+                    result = channel.ReportError(report, ref sMessage);
             }
             catch (Exception)
             {
