@@ -140,10 +140,15 @@ namespace iMerge
             var path = OpenFile();
             if (path != "")
             {
-                // The return value of ReadBatchFile is discarded here, so unparseable lines are
-                // skipped without telling the user; only missing IDs block the run.
-                ReadBatchFile(path);
+                // Unparseable lines and missing IDs both block the run.
+                var unparseable = ReadBatchFile(path);
                 string message;
+                if (unparseable.Count > 0)
+                {
+                    MessageBox.Show("These lines of your batch file are not two IDs separated by a tab:\r\n" + string.Join("\r\n", unparseable) + "\r\nPlease edit your batch file or iMerge will not allow your batch to run!",
+                        @"iMerge", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return false;
+                }
                 if (BadIds.Count > 0)
                 {
                     message = BadIds.Count > 1
@@ -172,8 +177,8 @@ namespace iMerge
 
 
         /// <summary>
-        /// Log output goes to the new BatchBox from here until ProcessNextMerge drains the queue,
-        /// when it is detached again.
+        /// Log output goes to the new BatchBox from here until ProcessNextMerge returns, when it is
+        /// detached again and prompts are no longer suppressed, however the run ended.
         /// </summary>
         public void RunBatch()
         {
@@ -183,6 +188,8 @@ namespace iMerge
             Log.SetBox(_batchBox);
             _batchBox.IsRunning(true);
             ProcessNextMerge();
+            properties.SuppressMessages = false;
+            Log.SetBox(null);
         }
 
         public void QueueMerge(MergeInstance merge)

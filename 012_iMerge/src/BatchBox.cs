@@ -16,10 +16,9 @@ namespace iMerge
 
         private static readonly NLog.Logger _nlogger = NLog.LogManager.GetCurrentClassLogger();
         /// <summary>
-        /// The root is static and so shared by every BatchBox instance; a new window continues
-        /// under the last merge root until the next Begin item arrives.
+        /// The root of the merge being logged in this window; null until its first Begin item.
         /// </summary>
-        private static TreeNode _currentRootNode;
+        private TreeNode _currentRootNode;
 
         public BatchBox()
         {
@@ -52,9 +51,8 @@ namespace iMerge
         {
             // Get the current root node...
             var root = _currentRootNode;
-            // Error and Status items with no Begin item logged yet have a null root; Status then
-            // becomes a top-level node. Error, if the tree is visible, would hand AddChildNode a
-            // null root.
+            // Error and Status items with no Begin item logged yet have a null root; they then
+            // become top-level nodes.
             var node = new TreeNode();
             switch (item.type)
             {
@@ -70,7 +68,8 @@ namespace iMerge
                     break;
                 case LogItem.ItemType.Dialog:
                     node = new TreeNode {Name = @"Dialog", Text = @"You answered " + item.text2 + @" to the question '" + item.text + @"'"};
-                    treeView1.Invoke(new DAddChild(AddChildNode), root, node);
+                    if (root == null) treeView1.Invoke(new DAddRoot(AddRootNode), node);
+                    else treeView1.Invoke(new DAddChild(AddChildNode), root, node);
                     break;
                 case LogItem.ItemType.Error:
                     node = new TreeNode
@@ -83,7 +82,8 @@ namespace iMerge
                     // know where to put the node...just drop this ball
                     if (treeView1.Visible)
                     {
-                        treeView1.Invoke(new DAddChild(AddChildNode), root, node);    
+                        if (root == null) treeView1.Invoke(new DAddRoot(AddRootNode), node);
+                        else treeView1.Invoke(new DAddChild(AddChildNode), root, node);
                     }
                     break;
                 case LogItem.ItemType.Status:
@@ -138,9 +138,9 @@ namespace iMerge
 
         public void AddChildNode(TreeNode rootNode, TreeNode childNode)
         {
-            // Only top-level nodes are searched by name, so rootNode has to be a root that is
-            // already added.
-            treeView1.Nodes[rootNode.Name].Nodes.Add(childNode);
+            // rootNode is the merge's own root, even where an earlier merge of the same pair
+            // added a root of the same name.
+            rootNode.Nodes.Add(childNode);
             rootNode.Expand();
         }
 

@@ -81,10 +81,12 @@ namespace iMerge
 		/// </summary>
 		public static string[] GetLogin()
 		{
-			var frm = new InstallStoredProcForm();
-			frm.ShowDialog();
+			using (var frm = new InstallStoredProcForm())
+			{
+				frm.ShowDialog();
 
-			return new string[]{frm._login,frm._password};
+				return new string[]{frm._login,frm._password};
+			}
 		}
 
 		/// <summary>

@@ -162,14 +162,9 @@ namespace iMerge
 				object result = SQLScalarQueryObject(commandText);
 				return (result != null) ? result.ToString() : string.Empty;
 			}
-            catch (SqlException ex)
+            catch (SqlException)
             {
-                if (iMergeForm.ShouldReportError)
-                {
-                    Actions.Utility.ReportSqlError(ex, commandText);
-                }
-                HandleSQLException(ex);
-                throw; // Rethrow here because calling method displays special message box to user.
+                throw; // SQLScalarQueryObject has already reported and logged it; the calling method displays special message box to user.
             }
 		}
 
@@ -380,6 +375,7 @@ namespace iMerge
 		{
 			bool success = true;
 			Log.AddSQL("Transaction Rolled back!!");
+			var connection = _transaction?.Connection;
 			try
 			{
 				_transaction.Rollback();
@@ -396,6 +392,7 @@ namespace iMerge
 					_transaction.Dispose();
 					_transaction = null;
 				}
+				connection?.Dispose();
 			}
 			return success;
 		}
@@ -408,6 +405,7 @@ namespace iMerge
 		{
 			bool success = true;
 			Log.AddSQL("Transaction Commited!");
+			var connection = _transaction?.Connection;
 			try
 			{
 				_transaction.Commit();
@@ -425,6 +423,7 @@ namespace iMerge
 					_transaction.Dispose();
 					_transaction = null;
 				}
+				connection?.Dispose();
 			}
 			return success;
 		}

@@ -48,6 +48,7 @@ namespace iMerge
             _mainForm = new SelectStoredProcForm(properties);
             _mainForm.Shown += mainForm_Shown;
             _mainForm.ShowDialog();
+            _mainForm.Dispose();
         }
         
         /// <summary>
@@ -151,7 +152,7 @@ namespace iMerge
                                             new SqlParameter("@name", name) { SqlDbType = SqlDbType.VarChar, Size=128 },
                                         };
 
-            string query = "SELECT sc.name as ParamName, st.name as ParamType from (sysobjects so inner join syscolumns sc on sc.id=so.id) inner join systypes st on st.xtype=sc.xtype where so.xtype='P' and so.name=@name";
+            string query = "SELECT sc.name as ParamName, st.name as ParamType from (sysobjects so inner join syscolumns sc on sc.id=so.id) inner join systypes st on st.xusertype=sc.xusertype where so.xtype='P' and so.name=@name";
 
             DataTable dt = SQL.SQLQuery(query, parameters);
 
@@ -420,8 +421,9 @@ namespace iMerge
         #endregion
 
         #region Handling Saves
-        private void RemoveStoredProcedure(StoredProcedure.WHEN when, string connectionString)
+        private bool RemoveStoredProcedure(StoredProcedure.WHEN when, string connectionString)
         {
+            var series = new[] { _storedProcedureSeries.SPPre, _storedProcedureSeries.SPBeginning, _storedProcedureSeries.SPEnd };
             try
             {
                 string removeStr = "";
@@ -444,7 +446,8 @@ namespace iMerge
                 }
                 SQL.BeginTransaction(connectionString);
                 SQL.SQLNonQuery(removeStr);
-                SQL.CompleteTransaction();
+                if (SQL.CompleteTransaction())
+                    return true;
             }
             catch (Exception ex)
             {
@@ -456,8 +459,13 @@ namespace iMerge
                 Log.AddError(ex.StackTrace);
                 Console.WriteLine(ex.StackTrace);
                 SQL.RollbackTransation();
+                MessageBox.Show("The stored procedure setting could not be removed.\n\n" + ex.Message, "iMerge", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
-            return;
+            // The setting is still stored, so the series keeps it too.
+            _storedProcedureSeries.SPPre = series[0];
+            _storedProcedureSeries.SPBeginning = series[1];
+            _storedProcedureSeries.SPEnd = series[2];
+            return false;
         }
         private static string EscapeSqlLiteral(string value)
         {
@@ -468,7 +476,7 @@ namespace iMerge
         /// failure rolls back and leaves the previous setting in place. Name and SQL text have
         /// quotes doubled because they are placed inside string literals.
         /// </summary>
-        private void SaveStoredProcedure(StoredProcedure sp, string connectionString)
+        private bool SaveStoredProcedure(StoredProcedure sp, string connectionString)
         {
             try
             {
@@ -497,12 +505,12 @@ namespace iMerge
                 // written.
                 if (string.IsNullOrEmpty(removeStr) || string.IsNullOrEmpty(writeStr))
                 {
-                    return;
+                    return true;
                 }
                 SQL.BeginTransaction(connectionString);
                 SQL.SQLNonQuery(removeStr);
                 SQL.SQLNonQuery(writeStr);
-                SQL.CompleteTransaction();
+                return SQL.CompleteTransaction();
             }
             catch (Exception ex)
             {
@@ -514,11 +522,14 @@ namespace iMerge
                 Log.AddError(ex.StackTrace);
                 Console.WriteLine(ex.StackTrace);
                 SQL.RollbackTransation();
+                MessageBox.Show("The stored procedure could not be saved.\n\n" + ex.Message, "iMerge", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return false;
             }
         }
         /// <summary>
-        /// Returns false only when the grid values fail the checks. A procedure that fails Test
-        /// still returns true but is neither stored in the series nor written.
+        /// Returns false when the grid values fail the checks or the database refuses the change. A
+        /// procedure that fails Test still returns true but is neither stored in the series nor
+        /// written.
         /// </summary>
         private bool SaveStoredProcedure(StoredProcedure.WHEN when)
         {
@@ -531,10 +542,14 @@ namespace iMerge
             // "None" deletes the setting for this timing instead of saving a procedure.
             if (sp.ProcedureName == "None")
             {
-                RemoveStoredProcedure(when, _connectionString);
+                if (!RemoveStoredProcedure(when, _connectionString))
+                    return false;
             }
             else if (sp.Test(_connectionString))
             {
+                // The series takes the procedure only once the database holds it.
+                if (!SaveStoredProcedure(sp, _connectionString))
+                    return false;
                 switch (when)
                 {
                     case StoredProcedure.WHEN.PREMERGE:
@@ -549,8 +564,6 @@ namespace iMerge
                     default:
                         break;
                 }
-
-                SaveStoredProcedure(sp, _connectionString);
             }
 
             return true;

@@ -70,22 +70,23 @@ namespace iMerge
 
                     theStoredProcedure += $"{param.name}=";
                     //this needs escaping to protect against the damage that can be (accidentally) done by someone typing a ' character in their param
-                    param.value = param.value.Replace("'", "''"); //double quote single quotes to escape them
-                    param.value = param.value.Replace("\"\"", "\"\"\"\""); //double quote double quotes to escape them
+                    //the escaped text is kept apart, so building again does not escape the value twice
+                    string escaped = param.value.Replace("'", "''"); //double quote single quotes to escape them
+                    escaped = escaped.Replace("\"\"", "\"\"\"\""); //double quote double quotes to escape them
 
                     param.type = param.type.ToLower();
                     string[] numTypes = { "bigint", "int", "smallint", "tinyint", "bit", "decimal", "numeric", "money", "smallmoney", "float", "real" };
-                    string[] charTypes = { "datetime", "smalldatetime", "char", "varchar", "nchar" };
+                    string[] charTypes = { "datetime", "smalldatetime", "char", "varchar", "nchar", "nvarchar", "date", "time", "datetime2", "datetimeoffset" };
                     string[] unsupportedTypes = { "text", "ntext", "binary", "varbinary", "image", "cursor", "sql_variant", "table", "timestamp", "uniqueidentifier" };
 
                     if (numTypes.Contains(param.type))
                     {
-                        theStoredProcedure += param.value + ", ";
+                        theStoredProcedure += "'" + escaped + "', ";  //a literal, which SQL Server converts to the parameter's type
                     }
 
                     if (charTypes.Contains(param.type))
                     {
-                        theStoredProcedure += "''" + param.value + "'', ";  //put it in there wrapped in two single quotes
+                        theStoredProcedure += "'" + escaped + "', ";  //put it in there wrapped in single quotes
                     }
                     if (unsupportedTypes.Contains(param.type))
                     {
@@ -109,10 +110,11 @@ namespace iMerge
                 else if (!needToHaveDuplicateID)
                     return BUILD_RESULTS.NO_DUPLICATE_ID;
                 else
-                    return BUILD_RESULTS.UNKNOWN_ERROR;
+                    return BUILD_RESULTS.SUCCESS;
             }
-            catch
+            catch (Exception x)
             {
+                Log.AddError(x.Message + x.StackTrace);
                 return BUILD_RESULTS.UNKNOWN_ERROR;
             }
         }
@@ -155,7 +157,7 @@ namespace iMerge
                     return false;
                 }
             }
-            else if (sResult == BUILD_RESULTS.UNSUPPORTED_INPUT)
+            else if (sResult == BUILD_RESULTS.UNSUPPORTED_INPUT || sResult == BUILD_RESULTS.UNKNOWN_ERROR)
             {
                 return false;
             }
@@ -216,7 +218,8 @@ namespace iMerge
                 }
                 finally
                 {
-                    transaction.Rollback(); //we don't want to accidentally commit a stored procedure test to the database
+                    if (transaction.Connection != null) //the procedure or a severe error may have ended the transaction already
+                        transaction.Rollback(); //we don't want to accidentally commit a stored procedure test to the database
                 }
             }
         }
@@ -322,6 +325,7 @@ namespace iMerge
                     foreach (string s in parameterStrings)
                     {
                         string[] NameValue = s.Split(new char[] { '=' });
+                        NameValue[1] = NameValue[1].Trim();
                         if (NameValue[1].StartsWith("'") && NameValue[1].EndsWith("'"))
                             NameValue[1] = NameValue[1].Substring(1, NameValue[1].Length - 2);
 

@@ -97,6 +97,7 @@ namespace iMerge
 						loggedIn = AttemptLogin(_superConnectionString);
 						if (loggedIn == LoginStatus.LOGIN_FAILED && MessageBox.Show("Login failed for user 'sa'.\nPlease try a different password.", "iMerge", MessageBoxButtons.OKCancel, MessageBoxIcon.Hand) == DialogResult.Cancel)
 						{
+							_superConnectionString = ""; // the refused login is not kept
 							return false;
 						}
 					}
@@ -255,6 +256,7 @@ namespace iMerge
 					loggedIn = AttemptLogin(_superConnectionString);
 					if (loggedIn == LoginStatus.LOGIN_FAILED && MessageBox.Show("Login failed for user 'sa'.\nPlease try a different password.", "iMerge", MessageBoxButtons.OKCancel, MessageBoxIcon.Hand) == DialogResult.Cancel)
 					{
+						_superConnectionString = ""; // the refused login is not kept
 						return false;
 					}
 				}

@@ -18,8 +18,8 @@ INSERT INTO systypes(name, xtype, xusertype, length) VALUES
  ('image',34,34,16),('text',35,35,16),('uniqueidentifier',36,36,16),('tinyint',48,48,1),('smallint',52,52,2),('int',56,56,4),
  ('smalldatetime',58,58,4),('real',59,59,4),('money',60,60,8),('datetime',61,61,8),('float',62,62,8),('ntext',99,99,16),
  ('bit',104,104,1),('decimal',106,106,17),('numeric',108,108,17),('bigint',127,127,8),('varbinary',165,165,8000),
- ('varchar',167,167,8000),('binary',173,173,8000),('char',175,175,8000),('timestamp',189,189,8),('nvarchar',231,231,8000),('nchar',239,239,8000);
-CREATE TABLE syscolumns(name varchar COLLATE NOCASE, id int, xtype tinyint, length smallint, colid smallint, isnullable int);
+ ('varchar',167,167,8000),('binary',173,173,8000),('char',175,175,8000),('timestamp',189,189,8),('nvarchar',231,231,8000),('nchar',239,239,8000),('sysname',231,256,256);
+CREATE TABLE syscolumns(name varchar COLLATE NOCASE, id int, xtype tinyint, xusertype smallint, length smallint, colid smallint, isnullable int);
 CREATE TABLE INFORMATION_SCHEMA_COLUMNS(TABLE_CATALOG nvarchar, TABLE_SCHEMA nvarchar COLLATE NOCASE, TABLE_NAME nvarchar COLLATE NOCASE,
  COLUMN_NAME nvarchar COLLATE NOCASE, ORDINAL_POSITION int, COLUMN_DEFAULT nvarchar, IS_NULLABLE varchar, DATA_TYPE nvarchar,
  CHARACTER_MAXIMUM_LENGTH int, NUMERIC_PRECISION tinyint, NUMERIC_PRECISION_RADIX smallint, NUMERIC_SCALE int);
@@ -62,11 +62,11 @@ CREATE VIEW INFORMATION_SCHEMA_TABLES AS SELECT 'iMIS' AS TABLE_CATALOG, 'dbo' A
                 var nullable = (long)c[3] == 0 ? "YES" : "NO";
                 engine.SqliteRaw($@"INSERT INTO INFORMATION_SCHEMA_COLUMNS VALUES ('iMIS', 'dbo', {Rewriter.Literal((string)table[1])}, {Rewriter.Literal((string)c[1])},
  {(long)c[0] + 1}, {Rewriter.Literal(c[4] as string)}, '{nullable}', {Rewriter.Literal(type)}, {maxLength}, {precision}, {radix}, {numericScale});
-INSERT INTO syscolumns SELECT {Rewriter.Literal((string)c[1])}, {table[0]}, xtype, {(text ? length ?? -1 : 0)}, {(long)c[0] + 1}, {(nullable == "YES" ? 1 : 0)}
+INSERT INTO syscolumns SELECT {Rewriter.Literal((string)c[1])}, {table[0]}, xtype, xusertype, {(text ? length ?? -1 : 0)}, {(long)c[0] + 1}, {(nullable == "YES" ? 1 : 0)}
  FROM systypes WHERE name = {Rewriter.Literal(type)};");
             }
         }
-        engine.SqliteRaw(@"INSERT INTO syscolumns SELECT p.name, p.object_id, t.xtype, p.length, p.colid, 1
+        engine.SqliteRaw(@"INSERT INTO syscolumns SELECT p.name, p.object_id, t.xtype, t.xusertype, p.length, p.colid, 1
  FROM __parameters p JOIN systypes t ON t.name = p.type;");
     }
 }

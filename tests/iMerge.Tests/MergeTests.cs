@@ -143,8 +143,65 @@ INSERT Cert_Register (SEQN, STUDENT_ID, BT_ID, REGISTRATION_ITEM, REQUIREMENT_TY
                 batch.RunBatch();
                 Assert.True(batch.RunBatchCompleted);
                 Assert.Equal(1, _db.Scalar("SELECT COUNT(*) FROM zenlelix_MergedRecords WHERE DuplicateID = '502' AND MergeToID = '501'"));
+
+                _db.Execute("INSERT zenlelix_iMerge_DuplicateFinder (TABLE_NAME, CODE, SUBSTITUTE, DESCRIPTION) VALUES ('CSICONFIG/IDUPEFINDER/IGNLST', '503,504', '503', '504')");
+                properties.SuppressMessages = true;
+                var stopped = new Batch(properties) { HasBatchFile = true };
+                stopped.QueueMerge(new MergeInstance("503", "504", properties));
+                stopped.RunBatch();
+                Assert.False(stopped.RunBatchCompleted);
+                Assert.False(properties.SuppressMessages);
             }
             System.IO.File.Delete(file);
+        }
+
+        [Fact]
+        public void BatchBoxListsEachMergeUnderItsOwnRoot()
+        {
+            using (var first = new BatchBox())
+            {
+                first.Show();
+                first.UpdateLog(new LogItem(LogItem.ItemType.Begin, "1", "2"));
+            }
+            using (var box = new BatchBox())
+            {
+                box.Show();
+                box.UpdateLog(new LogItem(LogItem.ItemType.Error, "before"));
+                box.UpdateLog(new LogItem(LogItem.ItemType.Dialog, "Continue?", "Yes"));
+                box.UpdateLog(new LogItem(LogItem.ItemType.Begin, "1", "2"));
+                box.UpdateLog(new LogItem(LogItem.ItemType.Status, "first"));
+                box.UpdateLog(new LogItem(LogItem.ItemType.Begin, "1", "2"));
+                box.UpdateLog(new LogItem(LogItem.ItemType.Status, "second"));
+
+                var roots = Dialogs.Field<TreeView>(box, "treeView1").Nodes;
+                Assert.Equal(new[] { "ERROR: before", "You answered Yes to the question 'Continue?'", "Merge 1 into 2", "Merge 1 into 2" }, roots.Cast<TreeNode>().Select(n => n.Text));
+                Assert.Equal("first", roots[2].Nodes.Cast<TreeNode>().Single().Text);
+                Assert.Equal("second", roots[3].Nodes.Cast<TreeNode>().Single().Text);
+            }
+        }
+
+        [Fact]
+        public void RiseCertificationsAreCheckedFromImis201InAnyCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                iMergeInitialize.GetIMISVersion(false);
+                Assert.True(Validations.RiseCertValidation.GetImisVersionForRiseCertMerge());
+                _db.Execute("UPDATE System_Params SET ShortValue = '10.6.30' WHERE ParameterName = 'System_Control.Version'");
+                iMergeInitialize.GetIMISVersion(false);
+                Assert.False(Validations.RiseCertValidation.GetImisVersionForRiseCertMerge());
+                _db.Execute("UPDATE System_Params SET ShortValue = '20' WHERE ParameterName = 'System_Control.Version'");
+                iMergeInitialize.GetIMISVersion(false);
+                Assert.False(Validations.RiseCertValidation.GetImisVersionForRiseCertMerge());
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                _db.Execute("UPDATE System_Params SET ShortValue = '20.2.65.9955' WHERE ParameterName = 'System_Control.Version'");
+                iMergeInitialize.GetIMISVersion(false);
+            }
         }
 
         [Fact]
@@ -228,9 +285,9 @@ INSERT System_Params (ParameterName, ShortValue, LongValue) VALUES ('zenlelixAct
         {
             AddName("801");
             AddName("802");
-            _db.Execute(@"CREATE PROCEDURE dbo.usp_NoteMerge @DuplicateID varchar(10), @MergeToID varchar(10) AS
+            _db.Execute(@"CREATE PROCEDURE dbo.usp_NoteMerge @DuplicateID varchar(10), @MergeToID varchar(10), @Note nvarchar(20) AS
 BEGIN
-    INSERT Name_Log (DATE_TIME, LOG_TYPE, SUB_TYPE, USER_ID, ID, LOG_TEXT) VALUES (GETDATE(), 'HOOK', 'END', 'hook', @MergeToID, 'merged ' + @DuplicateID)
+    INSERT Name_Log (DATE_TIME, LOG_TYPE, SUB_TYPE, USER_ID, ID, LOG_TEXT) VALUES (GETDATE(), 'HOOK', 'END', 'hook', @MergeToID, 'merged ' + @DuplicateID + ' ' + @Note)
     RETURN 0
 END");
             using (var dialogs = new Dialogs("OK"))
@@ -242,7 +299,7 @@ END");
                     Dialogs.Field<RadioButton>(window, "rblEnd").Checked = true;
                     Dialogs.Field<ComboBox>(window, "comboBox1").SelectedItem = "usp_NoteMerge";
                     foreach (DataGridViewRow row in Dialogs.Field<DataGridView>(window, "dataGridView1").Rows)
-                        row.Cells[2].Value = (string)row.Cells[0].Value == "@DuplicateID" ? "{Duplicate ID}" : "{Merge To ID}";
+                        row.Cells[2].Value = (string)row.Cells[0].Value == "@DuplicateID" ? "{Duplicate ID}" : (string)row.Cells[0].Value == "@Note" ? "by O'Brien" : "{Merge To ID}";
                     Dialogs.Field<Button>(window, "saveButton").PerformClick();
                     return true;
                 };
@@ -253,7 +310,7 @@ END");
                 Assert.Equal(0, _db.Scalar("SELECT COUNT(*) FROM Name_Log WHERE LOG_TYPE = 'HOOK'"));
 
                 Merge(form, "802", "801");
-                Assert.Equal(1, _db.Scalar("SELECT COUNT(*) FROM Name_Log WHERE LOG_TYPE = 'HOOK' AND ID = '801' AND LOG_TEXT = 'merged 802'"));
+                Assert.Equal(1, _db.Scalar("SELECT COUNT(*) FROM Name_Log WHERE LOG_TYPE = 'HOOK' AND ID = '801' AND LOG_TEXT = 'merged 802 by O''Brien'"));
             }
         }
 
@@ -284,7 +341,9 @@ INSERT Meet_Master (MEETING, TOTAL_REGISTRANTS, TOTAL_CANCELATIONS, HEAD_COUNT) 
 INSERT Orders (ORDER_NUMBER, ST_ID, BT_ID, STATUS) VALUES (1001, '102', '102', 'CT')
 INSERT Orders (ORDER_NUMBER, ST_ID, BT_ID) VALUES (1002, '101', '101')
 INSERT Order_Meet (ORDER_NUMBER, MEETING) VALUES (1001, 'CONF')
-INSERT Order_Meet (ORDER_NUMBER, MEETING) VALUES (1002, 'CONF')");
+INSERT Order_Meet (ORDER_NUMBER, MEETING) VALUES (1002, 'CONF')
+INSERT ContactMain (ContactKey, SyncContactID) VALUES ('5e0a4a7b-0000-4000-8000-000000000101', '101')
+INSERT CertificationProgramRegistration (ContactKey, CertificationProgramKey) VALUES ('5e0a4a7b-0000-4000-8000-000000000101', '5e0a4a7b-0000-4000-8000-0000000000c1')");
             using (var dialogs = new Dialogs("OK"))
             using (var form = StartUpTests.Open(_db, dialogs: dialogs))
             {

@@ -35,7 +35,7 @@ namespace iMerge.Validations
             };
             var rostered = SQL.SQLQuery("SELECT COUNT(CO_ID) FROM Name WHERE CO_ID = @DuplicateID", rosteredParameters);
             // Rostered means other Name rows name the duplicate as their company through CO_ID.
-            var rosteredCount = rostered != null && rostered.Rows.Count > 0 ? Convert.ToInt16(rostered.Rows[0][0]) : 0;
+            var rosteredCount = rostered != null && rostered.Rows.Count > 0 ? Convert.ToInt32(rostered.Rows[0][0]) : 0;
 
             if (rosteredCount > 0 && mergeToCompany == 0)
                 return Enums.CompanyMergeState.RosteredCoToNonCo;

@@ -30,7 +30,9 @@ namespace iMerge.Validations
 
             tempQuery = string.Format("SELECT ContactKey FROM ContactMain WHERE SyncContactID = '{0}'", Escape(mergeToId));
             string mergeToContactKey = SQL.SQLScalarQuery(tempQuery);
-            
+            // A record with no contact row holds no registrations, so nothing can be shared.
+            if (string.IsNullOrEmpty(dupeContactKey) || string.IsNullOrEmpty(mergeToContactKey))
+                return RiseCertMergeState.ValidMerge;
 
             //Check if there are any registered cert programs
             string query = "SELECT ContactKey, CertificationProgramKey FROM CertificationProgramRegistration WHERE ContactKey = @DuplicateIDContactKey OR ContactKey = @MergeToIDContactKey";
@@ -74,10 +76,10 @@ namespace iMerge.Validations
         /// <returns></returns>
         public static bool GetImisVersionForRiseCertMerge()
         {
-            // Takes only the first four characters of the version string, so "20.1.15" is compared
-            // as 20.1. A shorter string makes Remove throw, and the parse depends on the current
-            // culture's decimal separator.
-            if (Convert.ToDouble(iMergeInitialize.GetIMISVersion(true).Remove(4)) < 20.1)
+            // Compares the version's numbers, so "20.1.15" counts as 20.1 in any culture; a version
+            // that is not numbers and dots counts as older.
+            Version version;
+            if (!Version.TryParse(iMergeInitialize.GetIMISVersion(true), out version) || version < new Version(20, 1))
                 return false;
 
             return true;
