@@ -253,6 +253,34 @@ namespace iMerge.Tests
         }
 
         [Fact]
+        public void SaveAsKeepsTheSettingsAndSavesUnderTheTypedName()
+        {
+            using (var dialogs = new Dialogs())
+            {
+                var (imerge, finder) = Open(dialogs);
+                using (imerge)
+                using (finder)
+                {
+                    var check = Dialogs.Field<CheckBox>(finder, "checkBoxCheckForForeignCharacters");
+                    var save = Dialogs.Field<Button>(finder, "buttonProfileSave");
+                    check.Checked = true;
+                    // The button sits in the profile details panel, which a test does not unfold.
+                    typeof(MainForm).GetMethod("buttonProfileSaveAs_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                                    .Invoke(finder, new object[] { Dialogs.Field<Button>(finder, "buttonProfileSaveAs"), System.EventArgs.Empty });
+                    Assert.True(check.Checked);
+                    Assert.False(save.Enabled);
+
+                    Dialogs.Field<ComboBox>(finder, "comboBoxProfile").Text = "Copy with accents";
+                    Assert.True(save.Enabled);
+                    save.PerformClick();
+
+                    var saved = CServiceLocator.GetInstance<IProfileProvider>().GetList().Single(p => p.Name == "Copy with accents");
+                    Assert.Equal("Y", CServiceLocator.GetInstance<IProfileProvider>().GetItem(saved.SequenceNumber).Settings.CheckForForeignCharacters);
+                }
+            }
+        }
+
+        [Fact]
         public void PurgeRemovesPairsWhoseRecordsAreGoneOrMarkedForDeletion()
         {
             AddName("611", "Poe", "Edgar");

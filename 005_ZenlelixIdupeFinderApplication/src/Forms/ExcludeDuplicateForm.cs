@@ -163,9 +163,9 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 
         private void ExcludeDuplicateForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            Settings.Default.ExcludeDuplicateFormWindowLocation = Location;
-            // When the window is maximized or minimized, the size from RestoreBounds is saved, so
-            // the stored size is the normal window size.
+            Settings.Default.ExcludeDuplicateFormWindowLocation = (WindowState == FormWindowState.Normal ? Location : RestoreBounds.Location);
+            // When the window is maximized or minimized, the place and size from RestoreBounds are
+            // saved, so the stored ones are those of the normal window.
             Settings.Default.ExcludeDuplicateFormWindowSize =
                 (WindowState == FormWindowState.Normal ? Size : RestoreBounds.Size);
             Settings.Default.Save();

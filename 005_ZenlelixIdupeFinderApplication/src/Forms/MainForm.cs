@@ -230,7 +230,7 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 
 			this.comboBoxProfile.Items.Clear();
 			// The Simple style lets the user type a new profile name. textBoxesProfile_TextChanged
-			// ignores combo edits while the style is not DropDownList.
+			// ignores combo changes only while the style is DropDownList.
 			this.comboBoxProfile.DropDownStyle = ComboBoxStyle.Simple;
 			this.comboBoxProfile.Enabled = true;
 			this.comboBoxProfile.Text = string.Empty;
@@ -243,8 +243,8 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 				this.textBoxFindListFields.Text = string.Empty;
 				this.textBoxDuplicateRecordCheckFormula.Text = string.Empty;
 				this.textBoxDuplicateRecordFilterFormula.Text = string.Empty;
+				this.checkBoxCheckForForeignCharacters.Checked = false;
 			}
-			this.checkBoxCheckForForeignCharacters.Checked = false;
 
 			this.buttonProfileSave.Enabled = false;
 			this.buttonProfileCancel.Enabled = true;
@@ -970,12 +970,12 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 			Properties.Settings.Default.SplitContainerResultsSplitDistance = this.splitContainerResults.SplitterDistance;
 			if (this.FormBorderStyle != FormBorderStyle.SizableToolWindow)
 			{
-				Properties.Settings.Default.WindowLocation = this.Location;
+				Properties.Settings.Default.WindowLocation = (this.WindowState == FormWindowState.Normal) ? this.Location : this.RestoreBounds.Location;
 				Properties.Settings.Default.WindowSize = (this.WindowState == FormWindowState.Normal) ? this.Size : this.RestoreBounds.Size;
 			}
 			else
 			{
-				Properties.Settings.Default.SizableToolWindowLocation = this.Location;
+				Properties.Settings.Default.SizableToolWindowLocation = (this.WindowState == FormWindowState.Normal) ? this.Location : this.RestoreBounds.Location;
 				Properties.Settings.Default.SizableToolWindowSize = (this.WindowState == FormWindowState.Normal) ? this.Size : this.RestoreBounds.Size;
 			}
 
@@ -1124,7 +1124,7 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 
 		private void textBoxesProfile_TextChanged(object sender, EventArgs e)
 		{
-			if ((ReferenceEquals(this.comboBoxProfile, sender)) && (this.comboBoxProfile.DropDownStyle != ComboBoxStyle.DropDownList)) return;
+			if ((ReferenceEquals(this.comboBoxProfile, sender)) && (this.comboBoxProfile.DropDownStyle == ComboBoxStyle.DropDownList)) return;
 
 			this.buttonProfileSave.Enabled = true;
 			this.buttonProfileCancel.Enabled = true;
@@ -1219,7 +1219,7 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 		#region Thread
 
 		/// <summary>
-		/// Runs on a worker thread, so it reads the profile text boxes directly from off the UI
+		/// Runs on a worker thread, so it reads the profile text boxes through Invoke on the UI
 		/// thread. Any failure is stored in _findDuplicatesException instead of thrown, and the
 		/// finally block always sets CancelWait so the modal WaitForm closes even when Find throws.
 		/// </summary>
@@ -1228,14 +1228,14 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 			try
 			{
 				this._dataTable = null;
-				var profileSettings = new CSettings
+				var profileSettings = (CSettings)this.Invoke(new Func<CSettings>(() => new CSettings
 									  {
 										  FindListMaximum = int.Parse(this.textBoxFindListMaximum.Text),
 										  FindListFields = this.textBoxFindListFields.Text,
 										  DuplicateRecordCheckFormula = this.textBoxDuplicateRecordCheckFormula.Text,
 										  DuplicateRecordFilterFormula = this.textBoxDuplicateRecordFilterFormula.Text,
 										  CheckForForeignCharacters = this.checkBoxCheckForForeignCharacters.Checked ? "Y" : "N"
-									  };
+									  }));
 
 				var dataSet = this._duplicateProvider.Find(profileSettings);
 
@@ -1387,10 +1387,9 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 				{
 					this.treeViewResults.Invoke(new CallbackParseDuplicates(this.ParseDuplicates_ClearTreeNode));
 
-					// Distinct here is case-sensitive, but the rows are later grouped with a
-					// case-insensitive comparison. Keys that differ only in case each get their
-					// own node, and each of those nodes lists the rows of both.
-					var allMatches = dataTable.Rows.Cast<DataRow>().Select(r => (string) r[this._duplicateProvider.DupMatchKey]).Distinct().ToList();
+					// Distinct compares as the rows are later grouped, without case, so keys that
+					// differ only in case share one node.
+					var allMatches = dataTable.Rows.Cast<DataRow>().Select(r => (string) r[this._duplicateProvider.DupMatchKey]).Distinct(StringComparer.CurrentCultureIgnoreCase).ToList();
 
 					this._waitFormLabelMessageHandler = $"Matching... {allMatches.Count} duplicate(s).";
 					Thread.Sleep(150);
@@ -1550,6 +1549,12 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 
 		private void exportToolStripMenuItem_Click(object sender, EventArgs e)
 		{
+			// The maximum is checked before any file is chosen, so a bad value leaves no file.
+			if (!int.TryParse(this.textBoxFindListMaximum.Text, out var findListMaximum))
+			{
+				MessageBox.Show(this, "Find List Maximum is not a valid number.", "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				return;
+			}
 			var profileName = "profile";
 			if (!string.IsNullOrEmpty(this.comboBoxProfile.Text))
 				profileName = this.comboBoxProfile.Text;
@@ -1567,9 +1572,6 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 
 				using (Stream stream = dialog.OpenFile())
 				{
-					// Throws if the maximum text box does not hold a valid integer, because export
-					// does no validation first.
-					var findListMaximum = int.Parse(this.textBoxFindListMaximum.Text);
 					var findListFields = this.textBoxFindListFields.Text;
 					var duplicateRecordCheckFormula = this.textBoxDuplicateRecordCheckFormula.Text;
 					var duplicateRecordFilterFormula = this.textBoxDuplicateRecordFilterFormula.Text;

@@ -27,9 +27,8 @@ namespace Zenlelix.IdupeFinder.Application.Forms
         private void buttonSave_Click(object sender, EventArgs e)
         {
             double days;
-            // Uses the current culture, while the fields are filled with invariant text, so a
-            // decimal days value may not parse in some cultures.
-            if (double.TryParse(textBoxDays.Text, out days) == false)
+            // Uses the invariant culture, as the fields are filled with invariant text.
+            if (double.TryParse(textBoxDays.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out days) == false)
             {
                 MessageBox.Show(this, "Invalid value for Days.\nPlease enter a valid positive number.", "",
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -97,8 +96,10 @@ namespace Zenlelix.IdupeFinder.Application.Forms
                                     dateTimePickerPriority.Value.Day);
             TimeSpan days = DateTime.Today - value;
             // Setting the text raises textBoxDays_TextChanged, which writes the picker back from
-            // the day count. That keeps both fields in step.
-            textBoxDays.Text = days.Days.ToString(CultureInfo.InvariantCulture);
+            // the day count. That keeps both fields in step. While the user types the count, the
+            // typed text stays as it is.
+            if (!textBoxDays.Focused)
+                textBoxDays.Text = days.Days.ToString(CultureInfo.InvariantCulture);
 
             RebindLegends();
         }
@@ -106,7 +107,7 @@ namespace Zenlelix.IdupeFinder.Application.Forms
         private void textBoxDays_TextChanged(object sender, EventArgs e)
         {
             double days;
-            if (double.TryParse(textBoxDays.Text, out days) == false)
+            if (double.TryParse(textBoxDays.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out days) == false)
                 return;
 
             buttonSave.Enabled = true;
@@ -138,7 +139,7 @@ namespace Zenlelix.IdupeFinder.Application.Forms
                 // A Fixed Days preference keeps its day count and places the picker relative to
                 // today, so the date moves forward as the days pass.
                 textBoxDays.Text = priorityPreference.Days.ToString(CultureInfo.InvariantCulture);
-                double val = double.Parse(textBoxDays.Text);
+                double val = double.Parse(textBoxDays.Text, CultureInfo.InvariantCulture);
                 dateTimePickerPriority.Value = DateTime.Today.AddDays(val * -1);
             }
 
