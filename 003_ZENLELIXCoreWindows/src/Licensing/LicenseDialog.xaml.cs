@@ -203,9 +203,10 @@ namespace ZENLELIX.Core.Windows.Licensing
 
         private void SupportLink_Click(object sender, RoutedEventArgs e)
         {
-            // ProductName is URL-encoded so characters in it do not break the mailto subject.
+            // ProductName is percent-encoded (a space as %20, not +) so characters in it do not
+            // break the mailto subject.
             Process.Start(String.Format("mailto:support@vendor.example?subject=Licenseing%20question%20for%20product%20{0}",
-                HttpUtility.UrlEncode(ProductName)));
+                Uri.EscapeDataString(ProductName ?? string.Empty)));
         }
 
         #endregion
