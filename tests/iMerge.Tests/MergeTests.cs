@@ -342,6 +342,8 @@ INSERT Orders (ORDER_NUMBER, ST_ID, BT_ID, STATUS) VALUES (1001, '102', '102', '
 INSERT Orders (ORDER_NUMBER, ST_ID, BT_ID) VALUES (1002, '101', '101')
 INSERT Order_Meet (ORDER_NUMBER, MEETING) VALUES (1001, 'CONF')
 INSERT Order_Meet (ORDER_NUMBER, MEETING) VALUES (1002, 'CONF')
+INSERT Order_Badge (ORDER_NUMBER, BADGE_NUMBER, FULL_NAME, ADDRESS_3) VALUES (1000, 1, 'Ann Smith', 'Old Lane 3')
+INSERT Order_Badge (ORDER_NUMBER, BADGE_NUMBER, FULL_NAME, ADDRESS_3) VALUES (1000, 2, 'A Guest', 'Guest Lane 3')
 INSERT ContactMain (ContactKey, SyncContactID) VALUES ('5e0a4a7b-0000-4000-8000-000000000101', '101')
 INSERT CertificationProgramRegistration (ContactKey, CertificationProgramKey) VALUES ('5e0a4a7b-0000-4000-8000-000000000101', '5e0a4a7b-0000-4000-8000-0000000000c1')");
             using (var dialogs = new Dialogs("OK"))
@@ -366,6 +368,7 @@ INSERT CertificationProgramRegistration (ContactKey, CertificationProgramKey) VA
                 Assert.Equal(2, _db.Scalar("SELECT COUNT(*) FROM Relationship WHERE ID = '101' AND TARGET_ID = 'T2'"));
                 Assert.Equal(1, _db.Scalar("SELECT COUNT(*) FROM Cmty_Email_Notification WHERE ID IN ('101', '102')"));
                 Assert.Equal(0, _db.Scalar("SELECT COUNT(*) FROM Order_Meet WHERE ORDER_NUMBER = 1001"));
+                Assert.Equal("Guest Lane 3", _db.Scalar("SELECT ADDRESS_3 FROM Order_Badge WHERE BADGE_NUMBER = 2"));
                 Assert.Equal("1 0 1", _db.Scalar("SELECT CAST(TOTAL_REGISTRANTS AS varchar) + ' ' + CAST(TOTAL_CANCELATIONS AS varchar) + ' ' + CAST(HEAD_COUNT AS varchar) FROM Meet_Master WHERE MEETING = 'CONF'"));
             }
         }
