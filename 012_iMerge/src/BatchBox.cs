@@ -51,8 +51,8 @@ namespace iMerge
         {
             // Get the current root node...
             var root = _currentRootNode;
-            // Error and Status items with no Begin item logged yet have a null root; they then
-            // become top-level nodes.
+            // Dialog, Error and Status items with no Begin item logged yet have a null root; they
+            // then become top-level nodes.
             var node = new TreeNode();
             switch (item.type)
             {
@@ -68,8 +68,7 @@ namespace iMerge
                     break;
                 case LogItem.ItemType.Dialog:
                     node = new TreeNode {Name = @"Dialog", Text = @"You answered " + item.text2 + @" to the question '" + item.text + @"'"};
-                    if (root == null) treeView1.Invoke(new DAddRoot(AddRootNode), node);
-                    else treeView1.Invoke(new DAddChild(AddChildNode), root, node);
+                    treeView1.Invoke(new DAddChild(AddChildNode), root, node);
                     break;
                 case LogItem.ItemType.Error:
                     node = new TreeNode
@@ -82,8 +81,7 @@ namespace iMerge
                     // know where to put the node...just drop this ball
                     if (treeView1.Visible)
                     {
-                        if (root == null) treeView1.Invoke(new DAddRoot(AddRootNode), node);
-                        else treeView1.Invoke(new DAddChild(AddChildNode), root, node);
+                        treeView1.Invoke(new DAddChild(AddChildNode), root, node);    
                     }
                     break;
                 case LogItem.ItemType.Status:
@@ -139,7 +137,12 @@ namespace iMerge
         public void AddChildNode(TreeNode rootNode, TreeNode childNode)
         {
             // rootNode is the merge's own root, even where an earlier merge of the same pair
-            // added a root of the same name.
+            // added a root of the same name; with no root yet the node is a root itself.
+            if (rootNode == null)
+            {
+                AddRootNode(childNode);
+                return;
+            }
             rootNode.Nodes.Add(childNode);
             rootNode.Expand();
         }
