@@ -17,14 +17,14 @@ namespace Zenlelix.Products.Provider.Data
         public int ExecuteNonQuery(ICommand item)
         {
             int result;
-            using (var comaand = GetCommand(item))
+            using (var command = GetCommand(item))
             {
                 using (var connection = GetConnection())
                 {
-                    comaand.Connection = connection;
-                    comaand.Connection.Open();
-                    result = comaand.ExecuteNonQuery();
-                    comaand.Connection.Close();
+                    command.Connection = connection;
+                    command.Connection.Open();
+                    result = command.ExecuteNonQuery();
+                    command.Connection.Close();
                 }
             }
 
@@ -34,17 +34,17 @@ namespace Zenlelix.Products.Provider.Data
         public T ExecuteScalar<T>(ICommand item)
         {
             T result;
-            using (var comaand = GetCommand(item))
+            using (var command = GetCommand(item))
             {
                 using (var connection = GetConnection())
                 {
-                    comaand.Connection = connection;
-                    comaand.Connection.Open();
+                    command.Connection = connection;
+                    command.Connection.Open();
                     // A null or DBNull result fails the cast for value types, and the cast does
                     // not convert, so T must match the provider's returned type exactly, e.g. int
                     // for an INT column, not long.
-                    result = (T)comaand.ExecuteScalar();
-                    comaand.Connection.Close();
+                    result = (T)command.ExecuteScalar();
+                    command.Connection.Close();
                 }
             }
 
@@ -54,20 +54,20 @@ namespace Zenlelix.Products.Provider.Data
         public T ExecuteReader<T>(ICommand item, IReader<T> mapper)
         {
             T result;
-            using (var comaand = GetCommand(item))
+            using (var command = GetCommand(item))
             {
                 using (var connection = GetConnection())
                 {
-                    comaand.Connection = connection;
-                    comaand.Connection.Open();
-                    using (var reader = comaand.ExecuteReader())
+                    command.Connection = connection;
+                    command.Connection.Open();
+                    using (var reader = command.ExecuteReader())
                     {
                         // The mapper must finish consuming the reader here, because the reader and
                         // connection are closed before the result is returned.
                         result = mapper.Read(reader);
                         reader.Close();
                     }
-                    comaand.Connection.Close();
+                    command.Connection.Close();
                 }
             }
 

@@ -25,7 +25,7 @@ namespace Zenlelix.Products.Provider.Deployment
             // Splitting on '\n' alone and stripping '\r' per line accepts both CRLF and LF
             // scripts. The end of the script ends its final batch as a GO line would.
             var arrayBlock = (sqlScripts + lines + "GO").Split('\n');
-            var secctionBlock = string.Empty;
+            var sectionBlock = string.Empty;
             for (long i = 0; i < arrayBlock.Length; i++)
             {
                 sqlScripts = arrayBlock[i].Replace("\r", "");
@@ -37,11 +37,11 @@ namespace Zenlelix.Products.Provider.Deployment
                 // trailing spaces stays part of the batch text.
                 if (!sqlScripts.Equals("GO", System.StringComparison.CurrentCultureIgnoreCase))
                 {
-                    secctionBlock += string.Format("{0}{1}", sqlScripts, lines);
+                    sectionBlock += string.Format("{0}{1}", sqlScripts, lines);
                 }
-                else if (secctionBlock.Trim().Length > 0)
+                else if (sectionBlock.Trim().Length > 0)
                 {
-                    var command = new CCommand { CommandText = secctionBlock };
+                    var command = new CCommand { CommandText = sectionBlock };
                     try
                     {
                         // A failing batch stops the deployment, so no later batch runs on a
@@ -50,9 +50,9 @@ namespace Zenlelix.Products.Provider.Deployment
                     }
                     catch (System.Exception exception)
                     {
-                        throw new System.InvalidOperationException("A deployment batch failed:" + lines + secctionBlock, exception);
+                        throw new System.InvalidOperationException("A deployment batch failed:" + lines + sectionBlock, exception);
                     }
-                    secctionBlock = string.Empty;
+                    sectionBlock = string.Empty;
                 }
             }
         }
