@@ -5,12 +5,12 @@ namespace Zenlelix.IdupeFinder.Domain.Application
   /// </summary>
   public class CProgram : IProgram
   {
-    #region Public three properties
+    #region Public Properties
 
     public string Name { get; set; }
     public string Title { get; set; }
     public string Version { get; set; }
 
-    #endregion Public three properties
+    #endregion Public Properties
   }
 }
