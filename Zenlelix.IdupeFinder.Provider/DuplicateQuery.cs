@@ -166,7 +166,7 @@ DROP TABLE #ID
                 }
 
                 var command = new SqlCommand { CommandText = commandText };
-                command.Parameters.AddWithValue("@CheckForForeignCharacters", (object)checkForForeignCharacters ?? string.Empty);
+                command.Parameters.AddWithValue("@CheckForForeignCharacters", checkForForeignCharacters ?? string.Empty);
                 return command;
             }
         }

@@ -22,9 +22,9 @@ namespace Zenlelix.IdupeFinder.Provider.Settings
                 if (pKey == null)
                     return null;
 
-                var o = pKey.GetValue(name) as string;
+                var value = pKey.GetValue(name) as string;
                 pKey.Close();
-                return o;
+                return value;
             }
         }
 

@@ -163,20 +163,20 @@ namespace Zenlelix.IdupeFinder.Provider.Validations
         {
             var fields = new List<IField>();
 
-            foreach (var s0 in text.Split(',').Select(s => s.Trim()).ToList())
+            foreach (var item in text.Split(',').Select(s => s.Trim()).ToList())
             {
-                var s1 = s0.Split('.').Select(s => s.Trim()).ToList();
+                var parts = item.Split('.').Select(s => s.Trim()).ToList();
 
-                if (s1.Count != 2)
+                if (parts.Count != 2)
                 {
-                    message = string.Format("Invalid table name or column name for: {0}", s0);
+                    message = string.Format("Invalid table name or column name for: {0}", item);
                     return null;
                 }
 
                 var field = new CField
                 {
-                    Table = s1[0],
-                    Column = s1[1],
+                    Table = parts[0],
+                    Column = parts[1],
                 };
 
                 fields.Add(field);
@@ -189,7 +189,7 @@ namespace Zenlelix.IdupeFinder.Provider.Validations
         {
             if (!fields.Any())
             {
-                message = String.Format("No field found in the list.");
+                message = "No field found in the list.";
                 return false;
             }
 
@@ -224,7 +224,7 @@ namespace Zenlelix.IdupeFinder.Provider.Validations
                 var tables = string.Join(", ", missingIds.OrderBy(s => s));
                 message = string.Format("The Find List Fields or your Duplicate Record Check Formula contain {0} missing a field called ID or one of your tables is not a single instance table (one to one relationship with Name).{1}", missingIds.Count == 1 ? "a table that is" : "some tables that are", Environment.NewLine);
                 message += string.Format("The {0} does not meet this criteria.{1}{1}", missingIds.Count == 1 ? string.Format("table ({0})", tables) : string.Format("tables ({0})", tables), Environment.NewLine);
-                message += string.Format("Please see the iMerge User Guide for more information.");
+                message += "Please see the iMerge User Guide for more information.";
                 return false;
             }
 
@@ -245,9 +245,9 @@ namespace Zenlelix.IdupeFinder.Provider.Validations
             if (fieldsListName.Select(s => s.ToUpper().Trim()).Distinct().Count() <= 1)
                 return true;
 
-            var fieldsString = string.Join(", ", fieldsListName.Select(s => s.ToUpper().Trim()).Distinct().ToList().Select(s => s).OrderBy(s => s));
+            var fieldsString = string.Join(", ", fieldsListName.Select(s => s.ToUpper().Trim()).Distinct().OrderBy(s => s));
             message = string.Format("The ID field appears in more than one field: {0}{1}", fieldsString, Environment.NewLine);
-            message += string.Format("There should only be one ID field selected (preferrably Name.ID).");
+            message += "There should only be one ID field selected (preferrably Name.ID).";
             return false;
         }
 
