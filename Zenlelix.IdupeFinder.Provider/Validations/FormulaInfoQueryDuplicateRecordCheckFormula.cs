@@ -8,17 +8,11 @@ namespace Zenlelix.IdupeFinder.Provider.Validations
     {
         #region FormulaInfoQueryDuplicateRecordCheckFormula Members
 
-        private string _commandText
-        {
-            get
-            {
-                return string.Format(@"
- SELECT TOP 1 {{0}}
-   FROM Name{{1}}
-  GROUP BY {{0}}
-");
-            }
-        }
+        private const string _commandText = @"
+ SELECT TOP 1 {0}
+   FROM Name{1}
+  GROUP BY {0}
+";
 
         public string DuplicateRecordCheckFormula { get; set; }
         public IDbCommand Command

@@ -9,17 +9,11 @@ namespace Zenlelix.IdupeFinder.Provider.Validations
     {
         #region FormulaInfoQueryDuplicateRecordFilterFormula Members
 
-        private string _commandText
-        {
-            get
-            {
-                return string.Format(@"
+        private const string _commandText = @"
  SELECT TOP 1 ID
-   FROM Name{{1}}
-  WHERE 1=1{{0}}
-");
-            }
-        }
+   FROM Name{1}
+  WHERE 1=1{0}
+";
 
         public string DuplicateRecordFilterFormula { get; set; }
         public IDbCommand Command
