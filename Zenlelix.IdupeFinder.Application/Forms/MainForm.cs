@@ -161,13 +161,13 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 				level = 2;
 
 			// Assumes a tree node is selected; callers run only after a group has been chosen.
-			var attemptNode = this.treeViewResults.SelectedNode;
-			var stuckNode = (attemptNode.Level == level) ? attemptNode : attemptNode.Parent;
+			var selectedNode = this.treeViewResults.SelectedNode;
+			var matchKeyNode = (selectedNode.Level == level) ? selectedNode : selectedNode.Parent;
 
-			if (stuckNode == null) return;
+			if (matchKeyNode == null) return;
 
-			stuckNode.Collapse();
-			stuckNode.ForeColor = SystemColors.GrayText;
+			matchKeyNode.Collapse();
+			matchKeyNode.ForeColor = SystemColors.GrayText;
 		}
 
 		private void exitToolStripMenuItem_Click(object sender, EventArgs e)
@@ -378,18 +378,17 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 			var maximum = this._findListMaximumProvider.GetItem();
 			var fields = this._findListFieldsProvider.GetItem();
 			var formula = this._duplicateRecordCheckFormulaProvider.GetItem();
-			// Strips the converter function name from the default formula. The fixed lengths 33
-			// and 29 assume that name plus "dbo." and the bare name take exactly that many
-			// characters. The "dbo." form is checked first so the longer match wins.
+			// Strips the converter function name from the default formula. The "dbo." form is
+			// checked first so the longer match wins.
 			if (formula.ToUpper().Contains(("dbo." + this._duplicateProvider.ForeignCharacterConverterFunctionName).ToUpper()))
 			{
 				var index = formula.ToUpper().IndexOf(("dbo." + this._duplicateProvider.ForeignCharacterConverterFunctionName).ToUpper(), StringComparison.Ordinal);
-				formula = formula.Substring(0, index) + formula.Substring(index + 33);
+				formula = formula.Substring(0, index) + formula.Substring(index + ("dbo." + this._duplicateProvider.ForeignCharacterConverterFunctionName).Length);
 			}
 			else if (formula.ToUpper().Contains(this._duplicateProvider.ForeignCharacterConverterFunctionName.ToUpper()))
 			{
 				var index = formula.ToUpper().IndexOf(this._duplicateProvider.ForeignCharacterConverterFunctionName.ToUpper(), StringComparison.Ordinal);
-				formula = formula.Substring(0, index) + formula.Substring(index + 29);
+				formula = formula.Substring(0, index) + formula.Substring(index + this._duplicateProvider.ForeignCharacterConverterFunctionName.Length);
 			}
 
 			this.textBoxFindListMaximum.Text = maximum.ToString(CultureInfo.InvariantCulture);
@@ -456,8 +455,7 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 
 		private void buttonExport_Click(object sender, EventArgs e)
 		{
-			var dataTable = this._dataTable;
-			_dataGridViewProvider.ExportToFile(this, dataTable);
+			_dataGridViewProvider.ExportToFile(this, this._dataTable);
 		}
 
 		private void buttonFind_Click(object sender, EventArgs e)
@@ -548,10 +546,10 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 			if (this._priorityPreferenceProvider.GetItem().IsEnabled)
 				level = 2;
 
-			var attemptNode = e.Node;
+			var selectedNode = e.Node;
 			// Clicking the root or a priority heading leaves both ID combos unbound, which
 			// disables the merge actions through their SelectedIndexChanged handlers.
-			if (attemptNode.Level < level) return;
+			if (selectedNode.Level < level) return;
 
 			var dataView = this.dataGridViewResults.DataSource as DataView;
 			if (dataView == null) return;
@@ -560,8 +558,8 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 
 			// Clicking an ID leaf resolves to its parent match-key node, so either click shows the
 			// same group.
-			var stuckNode = (attemptNode.Level == level) ? attemptNode : attemptNode.Parent;
-			var dupMatchKey = (string) stuckNode.Tag;
+			var matchKeyNode = (selectedNode.Level == level) ? selectedNode : selectedNode.Parent;
+			var dupMatchKey = (string) matchKeyNode.Tag;
 			// Single quotes are doubled so a match key containing an apostrophe stays a valid
 			// DataView filter literal.
 			dataView.RowFilter = $"{this._duplicateProvider.DupMatchKey} = '{dupMatchKey.Replace("'", "''")}'";
@@ -704,13 +702,12 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 
 		private void importToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			var openFileDialog = new OpenFileDialog
+			using (var dialog = new OpenFileDialog
 								 {
 									 Filter = "xml files (*.xml)|*.xml|All files (*.*)|*.*",
 									 FilterIndex = 0,
 									 RestoreDirectory = true
-								 };
-			using (OpenFileDialog dialog = openFileDialog)
+								 })
 			{
 				if (dialog.ShowDialog() != DialogResult.OK) return;
 
@@ -839,11 +836,10 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 			var program = this._programProvider.GetItem();
 			var userPreference = this._userPreferenceProvider.GetItem();
 
-			var statusLabelText = $"{connection.SystemName}  (version: {connection.SystemVersion}" +
+			this.StatusLabelText = $"{connection.SystemName}  (version: {connection.SystemVersion}" +
 								  $", server: {connection.ServerName}.{connection.DatabaseName}" +
 								  $", user name: {userPreference.UserName})" +
 								  $"  -  {program.Title} version {program.Version}";
-			this.StatusLabelText = statusLabelText;
 		}
 
 		private void Rebind_OptionsMenu()
@@ -870,9 +866,9 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 			if (this._priorityPreferenceProvider.GetItem().IsEnabled)
 				level = 2;
 
-			var attemptNode = this.treeViewResults.SelectedNode;
-			var stuckNode = (attemptNode.Level == level) ? attemptNode : attemptNode.Parent;
-			var goToNode = stuckNode.NextNode;
+			var selectedNode = this.treeViewResults.SelectedNode;
+			var matchKeyNode = (selectedNode.Level == level) ? selectedNode : selectedNode.Parent;
+			var goToNode = matchKeyNode.NextNode;
 
 			if (goToNode == null) return;
 
@@ -903,9 +899,9 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 			if (this._priorityPreferenceProvider.GetItem().IsEnabled)
 				level = 2;
 
-			var attemptNode = this.treeViewResults.SelectedNode;
-			var stuckNode = (attemptNode.Level == level) ? attemptNode : attemptNode.Parent;
-			var goToNode = stuckNode.NextNode;
+			var selectedNode = this.treeViewResults.SelectedNode;
+			var matchKeyNode = (selectedNode.Level == level) ? selectedNode : selectedNode.Parent;
+			var goToNode = matchKeyNode.NextNode;
 
 			if (goToNode == null) return;
 
@@ -1396,11 +1392,11 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 
 					var matchSequence = 0;
 					var text = $"{allMatches.Count} duplicate(s) found.";
-					var otherTreeNode = (TreeNode) this.treeViewResults.Invoke(new CallbackParseDuplicatesAddTreeNode(this.ParseDuplicates_AddTreeNode), text, null);
+					var rootTreeNode = (TreeNode) this.treeViewResults.Invoke(new CallbackParseDuplicatesAddTreeNode(this.ParseDuplicates_AddTreeNode), text, null);
 
-					TreeNode matchingTreeNode = null;
-					TreeNode unmatchingTreeNode = null;
-					TreeNode priorNodeTreeNode = null;
+					TreeNode priority1TreeNode = null;
+					TreeNode priority2TreeNode = null;
+					TreeNode priority3TreeNode = null;
 
 					var priorityDate = DateTime.Today;
 					var priorityPreference = this._priorityPreferenceProvider.GetItem();
@@ -1414,16 +1410,16 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 						// RefreshTreeView reads Nodes[0].Nodes[0..2] directly and relies on that
 						// layout.
 						var priorDate = priorityDate.ToString("MM/d/yyyy");
-						var priorText = $"Priority 1: Records added since {priorDate} that match other records added since {priorDate}";
-						var priorNodeText = $"Priority 2: Records added since {priorDate} that match other records added before {priorDate}";
-						var priorNoneText = $"Priority 3: Records added before {priorDate} that match other records added before {priorDate}";
+						var priority1Text = $"Priority 1: Records added since {priorDate} that match other records added since {priorDate}";
+						var priority2Text = $"Priority 2: Records added since {priorDate} that match other records added before {priorDate}";
+						var priority3Text = $"Priority 3: Records added before {priorDate} that match other records added before {priorDate}";
 
-						matchingTreeNode = (TreeNode) this.treeViewResults.Invoke(new CallbackParseDuplicatesAddTreeNode(this.ParseDuplicates_AddTreeNode), priorText,
-																				  otherTreeNode);
-						unmatchingTreeNode = (TreeNode) this.treeViewResults.Invoke(new CallbackParseDuplicatesAddTreeNode(this.ParseDuplicates_AddTreeNode),
-																					priorNodeText, otherTreeNode);
-						priorNodeTreeNode = (TreeNode) this.treeViewResults.Invoke(new CallbackParseDuplicatesAddTreeNode(this.ParseDuplicates_AddTreeNode),
-																				   priorNoneText, otherTreeNode);
+						priority1TreeNode = (TreeNode) this.treeViewResults.Invoke(new CallbackParseDuplicatesAddTreeNode(this.ParseDuplicates_AddTreeNode), priority1Text,
+																				  rootTreeNode);
+						priority2TreeNode = (TreeNode) this.treeViewResults.Invoke(new CallbackParseDuplicatesAddTreeNode(this.ParseDuplicates_AddTreeNode),
+																					priority2Text, rootTreeNode);
+						priority3TreeNode = (TreeNode) this.treeViewResults.Invoke(new CallbackParseDuplicatesAddTreeNode(this.ParseDuplicates_AddTreeNode),
+																				   priority3Text, rootTreeNode);
 					}
 
 					foreach (var dupMatchKey in allMatches)
@@ -1443,14 +1439,14 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 						if (priorityPreference.IsEnabled)
 							if (rowsWithSameDupMatchKey.Count(r => this.ParseDateTime(r[this._duplicateProvider.DupPriorityDate]) >= priorityDate) ==
 								activeIds.Count)
-								parentTreeNode = matchingTreeNode;
+								parentTreeNode = priority1TreeNode;
 							else if (rowsWithSameDupMatchKey.Count(r => this.ParseDateTime(r[this._duplicateProvider.DupPriorityDate]) < priorityDate) ==
 									 activeIds.Count)
-								parentTreeNode = priorNodeTreeNode;
+								parentTreeNode = priority3TreeNode;
 							else
-								parentTreeNode = unmatchingTreeNode;
+								parentTreeNode = priority2TreeNode;
 						else
-							parentTreeNode = otherTreeNode;
+							parentTreeNode = rootTreeNode;
 
 						text = $"{dupMatchKey} ({activeIds.Count})";
 						var dupMatchKeyTreeNode = (TreeNode) this.treeViewResults.Invoke(new CallbackParseDuplicatesAddTreeNode(this.ParseDuplicates_AddTreeNode),
@@ -1559,14 +1555,13 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 			if (!string.IsNullOrEmpty(this.comboBoxProfile.Text))
 				profileName = this.comboBoxProfile.Text;
 
-			var saveFileDialog = new SaveFileDialog
+			using (var dialog = new SaveFileDialog
 								 {
 									 FileName = $"{profileName}.xml",
 									 Filter = "xml files (*.xml)|*.xml|All files (*.*)|*.*",
 									 FilterIndex = 0,
 									 RestoreDirectory = true
-								 };
-			using (SaveFileDialog dialog = saveFileDialog)
+								 })
 			{
 				if (dialog.ShowDialog() != DialogResult.OK) return;
 
