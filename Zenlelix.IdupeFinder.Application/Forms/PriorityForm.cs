@@ -68,8 +68,8 @@ namespace Zenlelix.IdupeFinder.Application.Forms
         {
             // Reads as (stored is FixedDate) == Checked. When true, the click left the stored
             // choice unchanged, so Save stays as it was and the legends are not rebuilt.
-            bool hasChanged = _priorityPreferenceProvider.GetItem().DateReference == EPriorityDateReference.FixedDate == radioButtonFixedDate.Checked;
-            if (hasChanged)
+            bool isUnchanged = _priorityPreferenceProvider.GetItem().DateReference == EPriorityDateReference.FixedDate == radioButtonFixedDate.Checked;
+            if (isUnchanged)
                 return;
 
             buttonSave.Enabled = true;
@@ -78,8 +78,8 @@ namespace Zenlelix.IdupeFinder.Application.Forms
 
         private void radioButtonFixedDays_Click(object sender, EventArgs e)
         {
-            bool hasChanged = _priorityPreferenceProvider.GetItem().DateReference == EPriorityDateReference.FixedDays == radioButtonFixedDays.Checked;
-            if (hasChanged)
+            bool isUnchanged = _priorityPreferenceProvider.GetItem().DateReference == EPriorityDateReference.FixedDays == radioButtonFixedDays.Checked;
+            if (isUnchanged)
                 return;
 
             buttonSave.Enabled = true;
@@ -139,8 +139,8 @@ namespace Zenlelix.IdupeFinder.Application.Forms
                 // A Fixed Days preference keeps its day count and places the picker relative to
                 // today, so the date moves forward as the days pass.
                 textBoxDays.Text = priorityPreference.Days.ToString(CultureInfo.InvariantCulture);
-                double val = double.Parse(textBoxDays.Text, CultureInfo.InvariantCulture);
-                dateTimePickerPriority.Value = DateTime.Today.AddDays(val * -1);
+                double days = double.Parse(textBoxDays.Text, CultureInfo.InvariantCulture);
+                dateTimePickerPriority.Value = DateTime.Today.AddDays(days * -1);
             }
 
             // Filling the controls above raises change events that enable Save, so this resets
