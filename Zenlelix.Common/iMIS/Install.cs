@@ -19,17 +19,17 @@ namespace Zenlelix.Common.iMIS
       // Read from HKLM through the default registry view, so a 32-bit process is redirected to the
       // WOW6432Node copy of this key.
       const string keyPath = @"SOFTWARE\Advanced Solutions International";
-      RegistryKey k = rkHKLM.OpenSubKey(keyPath);
+      RegistryKey key = rkHKLM.OpenSubKey(keyPath);
       string iMISServerUrl = "";
       // Only a string value is accepted; an expandable or other kind is treated as absent and
       // yields "".
-      if (k != null && k.GetValue("ServerURL") != null && k.GetValueKind("ServerURL") == RegistryValueKind.String)
+      if (key != null && key.GetValue("ServerURL") != null && key.GetValueKind("ServerURL") == RegistryValueKind.String)
       {
-        iMISServerUrl = k.GetValue("ServerURL").ToString();
+        iMISServerUrl = key.GetValue("ServerURL").ToString();
       }
-      if (k != null)
+      if (key != null)
       {
-        k.Close();
+        key.Close();
       }
 
       return iMISServerUrl;
