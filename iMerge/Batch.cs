@@ -209,7 +209,7 @@ namespace iMerge
             {
                 var mergeInstance = _mergeQueue.Dequeue();
 
-                #region ParentCheckQuickFix
+                #region Parent and child check
                 // A failure here is logged and the loop moves on, in either mode, without closing
                 // the box.
                 if (!CompanyMerge.ValidateParentChildMerging(mergeInstance.DuplicateID, mergeInstance.MergeToID))
@@ -288,7 +288,7 @@ namespace iMerge
                         break;
                 }
 
-                #region KnowNotDupeCheck
+                #region Known non-duplicate check
                 // Known non-duplicates end the whole run in both modes, batch file included.
                 switch (KnownNonDuplicateValidation.AreKnownNonDuplicates(mergeInstance.DuplicateID, mergeInstance.MergeToID))
                 {

@@ -39,7 +39,7 @@ namespace iMerge
         {
             // Invoke marshals the call onto the tree view's UI thread and blocks until it
             // completes.
-            treeView1.Invoke(new DIsRunning(SecondIsRunning), isRunning);
+            treeView1.Invoke(new DIsRunning(ShowRunning), isRunning);
         }
 
 
@@ -111,7 +111,7 @@ namespace iMerge
         /// whether the batch is running.
         /// </summary>
         /// <param name="isRunning"></param>
-        public void SecondIsRunning(bool isRunning)
+        public void ShowRunning(bool isRunning)
         {
             if (isRunning)
             {
@@ -195,9 +195,9 @@ namespace iMerge
 
             writer.WriteLine(line);
 
-            foreach (TreeNode enode in node.Nodes)
+            foreach (TreeNode childNode in node.Nodes)
             {
-                WriteNode(enode, indent + 2, writer);
+                WriteNode(childNode, indent + 2, writer);
             }
         }
     }

@@ -58,12 +58,12 @@ namespace iMerge
                 }
                 catch
                 {
-                    SQL.RollbackTransation();
+                    SQL.RollbackTransaction();
                     throw;
                 }
                 if (!succeeded)
                 {
-                    SQL.RollbackTransation();
+                    SQL.RollbackTransaction();
                     Log.UpdateMergeStatus("Merge failed at " + action.getName() + "; all changes are rolled back");
                     return false;
                 }

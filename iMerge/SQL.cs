@@ -371,7 +371,7 @@ namespace iMerge
 		/// preserve the data consistency
 		/// </summary>
 		/// <returns>True if succeeds</returns>
-		public static bool RollbackTransation()
+		public static bool RollbackTransaction()
 		{
 			bool success = true;
 			Log.AddSQL("Transaction Rolled back!!");
@@ -413,7 +413,7 @@ namespace iMerge
 			catch (Exception ex)
 			{
 				Log.AddError(ex.Message + ex.StackTrace);
-				RollbackTransation();
+				RollbackTransaction();
 				success = false;
 			}
 			finally

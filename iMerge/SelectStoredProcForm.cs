@@ -458,7 +458,7 @@ namespace iMerge
                 }
                 Log.AddError(ex.StackTrace);
                 Console.WriteLine(ex.StackTrace);
-                SQL.RollbackTransation();
+                SQL.RollbackTransaction();
                 MessageBox.Show("The stored procedure setting could not be removed.\n\n" + ex.Message, "iMerge", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             // The setting is still stored, so the series keeps it too.
@@ -521,7 +521,7 @@ namespace iMerge
                 }
                 Log.AddError(ex.StackTrace);
                 Console.WriteLine(ex.StackTrace);
-                SQL.RollbackTransation();
+                SQL.RollbackTransaction();
                 MessageBox.Show("The stored procedure could not be saved.\n\n" + ex.Message, "iMerge", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }

@@ -230,11 +230,11 @@ namespace iMerge
             StoredProcedure sp = null;
             string sql = "Select ShortValue from System_Params where ParameterName = 'zenlelixActivityMergeModule.StoredProcedure_Name'";
 
-            string sprocedure = SQL.SQLScalarQuery(sql);
-            if (!String.IsNullOrEmpty(sprocedure))
+            string procedureName = SQL.SQLScalarQuery(sql);
+            if (!String.IsNullOrEmpty(procedureName))
             {
                 sp = new StoredProcedure();
-                sp._procedureName = sprocedure;
+                sp._procedureName = procedureName;
                 sql = "Select LongValue from System_Params where ParameterName = 'zenlelixActivityMergeModule.StoredProcedure_Name'";
                 sp._procedureSQL = SQL.SQLScalarQuery(sql);
 
@@ -299,11 +299,11 @@ namespace iMerge
 
             string sql = string.Format("Select ShortValue from System_Params where ParameterName = '{0}'", baseParam);
 
-            string sprocedure = SQL.SQLScalarQuery(sql);
-            if (!String.IsNullOrEmpty(sprocedure))
+            string procedureName = SQL.SQLScalarQuery(sql);
+            if (!String.IsNullOrEmpty(procedureName))
             {
                 sp = new StoredProcedure();
-                sp.ProcedureName = sprocedure;
+                sp.ProcedureName = procedureName;
                 sql = string.Format("Select LongValue from System_Params where ParameterName = '{0}'", baseParam);
                 sp.ProcedureSQL = SQL.SQLScalarQuery(sql);
                 sp.Status = statusString.Replace("{0}", sp.ProcedureName);

@@ -219,24 +219,24 @@ namespace iMerge
 		/// </summary>
 		public static bool ProcessRequiredTables(string connectionString)
 		{
-			var amm_additionalFields = false;
-			var merged_records = false;
-			var dupe = false;
+			var additionalFieldsMissing = false;
+			var mergedRecordsMissing = false;
+			var duplicateFinderMissing = false;
 
 			var tableExistence = SQL.SQLScalarQuery(@"IF EXISTS(SELECT name FROM sysobjects WHERE name = N'zenlelix_AMM_AdditionalFields' AND type = 'U') SELECT 'true' ELSE SELECT 'false'");
 			// Only the exact string "false" marks a table as missing. Any other result, null
 			// included, counts as present.
-			if (tableExistence == "false") { amm_additionalFields = true; }
+			if (tableExistence == "false") { additionalFieldsMissing = true; }
 
 			tableExistence = SQL.SQLScalarQuery(@"IF EXISTS(SELECT name From sysobjects Where name = N'zenlelix_MergedRecords' AND    type = 'U')  SELECT 'true' ELSE SELECT 'false'");
-			if (tableExistence == "false") { merged_records = true; }
+			if (tableExistence == "false") { mergedRecordsMissing = true; }
 
             tableExistence = SQL.SQLScalarQuery(@"IF EXISTS(SELECT name From sysobjects Where name = N'zenlelix_iMerge_DuplicateFinder' AND    type = 'U')  SELECT 'true' ELSE SELECT 'false'");
-            if (tableExistence == "false") { dupe = true; }
+            if (tableExistence == "false") { duplicateFinderMissing = true; }
 
 
 
-            if (amm_additionalFields || merged_records || dupe)
+            if (additionalFieldsMissing || mergedRecordsMissing || duplicateFinderMissing)
 			{
 				
 				var loginSubmitDialog = MessageBox.Show("iMerge needs to create/update tables and/or grant permissions in order to continue, please provide your sa password.", "iMerge", MessageBoxButtons.OKCancel, MessageBoxIcon.Information);
@@ -268,7 +268,7 @@ namespace iMerge
 					connection.Open();
 					SqlTransaction transaction;
 
-					if (amm_additionalFields)
+					if (additionalFieldsMissing)
 					{
 						transaction = connection.BeginTransaction();
 						// Deletes any leftover version parameter for this table before the table
@@ -295,7 +295,7 @@ namespace iMerge
 						}
 					}
 
-					if (merged_records)
+					if (mergedRecordsMissing)
 					{
 						transaction = connection.BeginTransaction();
 						SQL.SQLNonQuery(@"IF EXISTS(SELECT ParameterName FROM dbo.System_Params WHERE ParameterName = 'zenlelix_MergedRecords.Version') DELETE FROM dbo.System_Params WHERE ParameterName = 'zenlelix_MergedRecords.Version'");
@@ -321,7 +321,7 @@ namespace iMerge
 					}
 
                     // The script provider builds this table; a failing batch gives false.
-                    if (dupe)
+                    if (duplicateFinderMissing)
                     {
                         var schemaData = new SchemaData();
                         var sqlScriptsProvider = CServiceLocator.GetInstance<ISqlScriptsProvider>();

@@ -19,10 +19,10 @@ namespace iMerge.Actions
     class AddressFlowdown : IAction
     {
         private static Logger _nlogger = LogManager.GetCurrentClassLogger();
-        private bool _bAaddress3;
+        private bool _isAddress3Active;
         List<string> _fieldList = new List<string>();
         List<AddressOrderFlowdownObject> _updateObjects = new List<AddressOrderFlowdownObject>();
-        List<string> _logFileds = new List<string>();
+        List<string> _logFields = new List<string>();
         string _sqlFlowdownAddresses;
 
         string _flowdownSql = "";
@@ -82,8 +82,8 @@ namespace iMerge.Actions
                                                                 Escape(duplicateID));
             // ADDRESS_3 is compared and copied only when it is active. The extra condition is
             // appended to the end of the WHERE clause.
-            _bAaddress3 = Utility.IsAddress3Active();
-            if (_bAaddress3)
+            _isAddress3Active = Utility.IsAddress3Active();
+            if (_isAddress3Active)
             {
                 _fieldList.Add("Name_Address.ADDRESS_3");
                 _sqlFlowdownAddresses += " AND Parent_Name_Address.ADDRESS_3 = Child_Name_Address.ADDRESS_3";
@@ -104,7 +104,7 @@ namespace iMerge.Actions
 
                 if (!string.IsNullOrEmpty(logString))
                 {
-                    _logFileds = logString.Split(',').Select(f => f.Trim()).ToList();
+                    _logFields = logString.Split(',').Select(f => f.Trim()).ToList();
                 }
             }
         }
@@ -334,7 +334,7 @@ namespace iMerge.Actions
                 string table = parts[0];
                 string field = parts[1];
 
-                if (_logFileds.Contains(table_field))
+                if (_logFields.Contains(table_field))
                 {
                     string old_value = SQL.SQLScalarQuery("SELECT " + field + " FROM " + table + " WHERE " + whereClause);
                     // Only a value that changes is logged.

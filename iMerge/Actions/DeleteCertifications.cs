@@ -24,7 +24,7 @@ namespace iMerge.Actions
         /// <summary>
         /// Filled only by Validate, so Run does nothing unless Validate ran first.
         /// </summary>
-        private readonly List<DeleteCertifactionAction> _certsToDelete = new List<DeleteCertifactionAction>();
+        private readonly List<DeleteCertificationAction> _certsToDelete = new List<DeleteCertificationAction>();
 
         public DeleteCertifications(string duplicateID, string mergeToID, MergeProperties properties)
         {
@@ -69,7 +69,7 @@ namespace iMerge.Actions
             {
 
                 // Stops at the first failed pair; pairs handled before it are not rolled back.
-                foreach (DeleteCertifactionAction deleteCert in _certsToDelete)
+                foreach (DeleteCertificationAction deleteCert in _certsToDelete)
                 {
                     if (!MergeCertifications(deleteCert))
                     {
@@ -101,7 +101,7 @@ namespace iMerge.Actions
         /// </summary>
         /// <param name="dca">The certification to delete and the certification to keep.</param>
         /// <returns></returns>
-        private bool MergeCertifications(DeleteCertifactionAction dca)
+        private bool MergeCertifications(DeleteCertificationAction dca)
         {
             string activitySQL = "";
             string studentRegSQL = "";
@@ -186,8 +186,8 @@ namespace iMerge.Actions
                 {
                     // Skips any certification already chosen for deletion so it is not paired a
                     // second time.
-                    DeleteCertifactionAction checkDupCert = _certsToDelete.FirstOrDefault(c => c._certToDelete._seqn == dupCert._seqn);
-                    DeleteCertifactionAction checkMergeCert = _certsToDelete.FirstOrDefault(c => c._certToDelete._seqn == mergeCert._seqn);
+                    DeleteCertificationAction checkDupCert = _certsToDelete.FirstOrDefault(c => c._certToDelete._seqn == dupCert._seqn);
+                    DeleteCertificationAction checkMergeCert = _certsToDelete.FirstOrDefault(c => c._certToDelete._seqn == mergeCert._seqn);
 
                     // first test is as simple as just looking to see if the two certifications
                     //have the same text
@@ -277,11 +277,11 @@ namespace iMerge.Actions
                         }
                         else if (keep.Equals("cert1", StringComparison.CurrentCultureIgnoreCase))
                         {
-                            _certsToDelete.Add(new DeleteCertifactionAction(mergeCert, dupCert));
+                            _certsToDelete.Add(new DeleteCertificationAction(mergeCert, dupCert));
                         }
                         else if (keep.Equals("cert2", StringComparison.CurrentCultureIgnoreCase))
                         {
-                            _certsToDelete.Add(new DeleteCertifactionAction(dupCert, mergeCert));
+                            _certsToDelete.Add(new DeleteCertificationAction(dupCert, mergeCert));
                         }
                         else
                         {
@@ -327,12 +327,12 @@ namespace iMerge.Actions
     /// <summary>
     /// Pairs the registration to delete with the one that replaces it.
     /// </summary>
-    class DeleteCertifactionAction
+    class DeleteCertificationAction
     {
         public Certification _certToDelete;
         public Certification _certToKeep;
 
-        public DeleteCertifactionAction(Certification certToDelete, Certification certToKeep)
+        public DeleteCertificationAction(Certification certToDelete, Certification certToKeep)
         {
             _certToDelete = certToDelete;
             _certToKeep = certToKeep;

@@ -58,11 +58,11 @@ namespace iMerge.Actions
             for (int i = 0; i < _oldOrderIDs.Count; i++)
             {
                 //is the duplicate or mergeto registration paid for and regcancelled
-                if (Utility.IsMeetingPaidFor(_oldOrderIDs[i]) && Utility.IsMeetingRegcancelled(_oldOrderIDs[i]))
+                if (Utility.IsMeetingPaidFor(_oldOrderIDs[i]) && Utility.IsMeetingRegistrationCancelled(_oldOrderIDs[i]))
                 {
                     _newOrderIDs[i] = 0;
                 }
-                else if (Utility.IsMeetingPaidFor(_newOrderIDs[i]) && Utility.IsMeetingRegcancelled(_newOrderIDs[i]))
+                else if (Utility.IsMeetingPaidFor(_newOrderIDs[i]) && Utility.IsMeetingRegistrationCancelled(_newOrderIDs[i]))
                 {
                     _oldOrderIDs[i] = 0;
                 }

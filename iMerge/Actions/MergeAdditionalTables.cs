@@ -37,7 +37,7 @@ namespace iMerge.Actions
             {
                 try
                 {
-                    _tables = GetAddtionalTables();
+                    _tables = GetAdditionalTables();
                     return true;
                 }
                 catch (Exception exception)
@@ -99,7 +99,7 @@ namespace iMerge.Actions
         }
         public string getName() { return "Additional Tables"; }
 
-        private List<AdditionalTable> GetAddtionalTables()
+        private List<AdditionalTable> GetAdditionalTables()
         {
             List<AdditionalTable> tables = new List<AdditionalTable>();
             var table = SQL.SQLQuery(@"SELECT db, tbl, fld from zenlelix_AMM_AdditionalFields");

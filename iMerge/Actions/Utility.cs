@@ -280,7 +280,7 @@ namespace iMerge.Actions
         /// A status starting with C, in any case, counts as cancelled; a null or empty status
         /// counts as not cancelled.
         /// </summary>
-        public static bool IsMeetingRegcancelled(double orderID)
+        public static bool IsMeetingRegistrationCancelled(double orderID)
         {
             string sql = @"SELECT STATUS FROM Orders WHERE (ORDER_NUMBER= " + orderID + ")";
             string status = SQL.SQLScalarQuery(sql);

@@ -262,7 +262,7 @@ ELSE
 
     public abstract class DbVersionQueries
     {
-        private const string EMERGE_VERSION_NAME = "ZENLELIX.iMerge.Version";
+        private const string IMERGE_VERSION_NAME = "ZENLELIX.iMerge.Version";
 
         /// <summary>
         /// Rewrites the stored iMerge version only when it is missing, has a different number of
@@ -296,7 +296,7 @@ ELSE
             {
                 // Delete then insert keeps a single version row; the iMIS version goes into
                 // LongValue.
-                var sql = $@"DELETE dbo.System_Params WHERE ParameterName='{EMERGE_VERSION_NAME}'; INSERT dbo.System_Params(ShortValue, ParameterName, LongValue) VALUES (@ImergeVersion, '{EMERGE_VERSION_NAME}', @ImisVersion);";
+                var sql = $@"DELETE dbo.System_Params WHERE ParameterName='{IMERGE_VERSION_NAME}'; INSERT dbo.System_Params(ShortValue, ParameterName, LongValue) VALUES (@ImergeVersion, '{IMERGE_VERSION_NAME}', @ImisVersion);";
                 using (var cnn = new System.Data.SqlClient.SqlConnection(connectionString))
                 {
                     cnn.Open();
@@ -304,8 +304,8 @@ ELSE
                     {
                         cmd.CommandText = sql;
                         cmd.CommandType = System.Data.CommandType.Text;
-                        cmd.Parameters.AddWithValue("@ImergeVersion", (object)imergeVersion ?? string.Empty);
-                        cmd.Parameters.AddWithValue("@ImisVersion", (object)imisVersion ?? string.Empty);
+                        cmd.Parameters.AddWithValue("@ImergeVersion", imergeVersion ?? string.Empty);
+                        cmd.Parameters.AddWithValue("@ImisVersion", imisVersion ?? string.Empty);
 
                         cmd.ExecuteNonQuery();
                     }
@@ -350,7 +350,7 @@ ELSE
 
         public static string GetiMergeVersion()
         {
-            return SQL.SQLScalarQuery($"SELECT ShortValue FROM dbo.System_Params WHERE ParameterName='{EMERGE_VERSION_NAME}'");
+            return SQL.SQLScalarQuery($"SELECT ShortValue FROM dbo.System_Params WHERE ParameterName='{IMERGE_VERSION_NAME}'");
         }
     }
 }

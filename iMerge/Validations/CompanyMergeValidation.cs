@@ -31,7 +31,7 @@ namespace iMerge.Validations
 
             var rosteredParameters = new[]
             {
-                new SqlParameter("@DuplicateID", (object)duplicateId ?? string.Empty) {SqlDbType = System.Data.SqlDbType.VarChar, Size = 10}
+                new SqlParameter("@DuplicateID", duplicateId ?? string.Empty) {SqlDbType = System.Data.SqlDbType.VarChar, Size = 10}
             };
             var rostered = SQL.SQLQuery("SELECT COUNT(CO_ID) FROM Name WHERE CO_ID = @DuplicateID", rosteredParameters);
             // Rostered means other Name rows name the duplicate as their company through CO_ID.

@@ -36,7 +36,7 @@ namespace iMerge.Validations
 
             //Check if there are any registered cert programs
             string query = "SELECT ContactKey, CertificationProgramKey FROM CertificationProgramRegistration WHERE ContactKey = @DuplicateIDContactKey OR ContactKey = @MergeToIDContactKey";
-            var paramaters = new[]
+            var parameters = new[]
             {
                 new SqlParameter("@DuplicateIDContactKey", dupeContactKey) { SqlDbType = SqlDbType.VarChar },
                 new SqlParameter("@MergeToIDContactKey", mergeToContactKey) { SqlDbType = SqlDbType.VarChar }
@@ -44,7 +44,7 @@ namespace iMerge.Validations
 
             // One query fetches the registrations of both contacts; the rows are split by
             // ContactKey below.
-            var table = SQL.SQLQuery(query, paramaters);
+            var table = SQL.SQLQuery(query, parameters);
 
             //List all of the cerificate program keys for each duplicate and parent record
             var dupeCertificateKeys = table.AsEnumerable().Where(t => t.Field<Guid>("ContactKey") == new Guid(dupeContactKey))
