@@ -110,13 +110,13 @@ namespace iMerge
                     {
                         string[] ids = line.Split('\t');
                         
-                        foreach (string iD in ids)
+                        foreach (string id in ids)
                         {
                             // Each ID is checked for existence in the Name table by its own query,
                             // so a two-ID line costs two round trips.
-                            if (SQL.SQLQuery(string.Format(string.Format("SELECT ID from Name where ID in ('{0}')", iD), string.Empty), null).Rows.Count < 1)
+                            if (SQL.SQLQuery(string.Format("SELECT ID from Name where ID in ('{0}')", id), null).Rows.Count < 1)
                             {
-                                BadIds.Add(iD);
+                                BadIds.Add(id);
                             }
                         }
                         

@@ -122,17 +122,17 @@ namespace iMerge
             // parameter name and type twice makes Rows.Add throw.
             DataColumn[] keyCol = new DataColumn[2];
 
-            DataColumn col1 = new DataColumn();
-            col1.DataType = System.Type.GetType("System.String");
-            col1.ColumnName = "Parameter";
-            _dt.Columns.Add(col1);
-            keyCol[0] = col1;
+            DataColumn column = new DataColumn();
+            column.DataType = System.Type.GetType("System.String");
+            column.ColumnName = "Parameter";
+            _dt.Columns.Add(column);
+            keyCol[0] = column;
 
-            col1 = new DataColumn();
-            col1.DataType = System.Type.GetType("System.String");
-            col1.ColumnName = "Type";
-            _dt.Columns.Add(col1);
-            keyCol[1] = col1;
+            column = new DataColumn();
+            column.DataType = System.Type.GetType("System.String");
+            column.ColumnName = "Type";
+            _dt.Columns.Add(column);
+            keyCol[1] = column;
 
 
             DataGridViewComboBoxColumn comboBox = new DataGridViewComboBoxColumn();

@@ -259,7 +259,7 @@ namespace iMerge.Actions
                 // The [TableField] and [Field] markers are filled in per field below. Only orders
                 // for meetings whose status does not start with "C" are included, and only orders
                 // whose value still equals the old company's value.
-                string SqlString = string.Format(@"SELECT Orders.ORDER_NUMBER, NewParent_[TableField] 
+                string ordersSql = string.Format(@"SELECT Orders.ORDER_NUMBER, NewParent_[TableField] 
                                             from Orders 
                                             INNER JOIN Order_Meet ON Orders.ORDER_NUMBER = Order_Meet.ORDER_NUMBER 
                                             INNER JOIN Meet_Master ON Order_Meet.MEETING = Meet_Master.MEETING AND Meet_Master.STATUS not like 'C%' 
@@ -267,7 +267,7 @@ namespace iMerge.Actions
                                             INNER JOIN Name Parent_Name ON Name.CO_ID = Parent_Name.ID AND [TableField] = Orders.[Field] AND Parent_[TableField] = [TableField] 
                                             INNER JOIN Name NewParent_Name ON NewParent_Name.ID = '{0}' WHERE Parent_Name.ID = '{1}'", Escape(mergeToID), Escape(duplicateID));
 
-                string SqlString2 = string.Format(@"SELECT Orders.ORDER_NUMBER, NewParent_[TableField] 
+                string badgesSql = string.Format(@"SELECT Orders.ORDER_NUMBER, NewParent_[TableField] 
                                                 from Orders 
                                                 INNER JOIN Order_Meet ON Orders.ORDER_NUMBER = Order_Meet.ORDER_NUMBER 
                                                 INNER JOIN Meet_Master ON Order_Meet.MEETING = Meet_Master.MEETING AND Meet_Master.STATUS not like 'C%' 
@@ -287,28 +287,28 @@ namespace iMerge.Actions
                 namefield.Add("Name.FAX", "FAX");
                 namefield.Add("Name.EMAIL", "EMAIL");
 
-                foreach (string SQLV in namefield.Keys)
+                foreach (string nameColumn in namefield.Keys)
                 {
-                    DataTable table1 = SQL.SQLQuery(SqlString.Replace("[TableField]", SQLV).Replace("[Field]", namefield[SQLV].ToString()));
+                    DataTable orders = SQL.SQLQuery(ordersSql.Replace("[TableField]", nameColumn).Replace("[Field]", namefield[nameColumn].ToString()));
 
-                    foreach (DataRow dr1 in table1.Rows)
+                    foreach (DataRow orderRow in orders.Rows)
                     {
-                        AddressOrderFlowdownObject UO = new AddressOrderFlowdownObject("Orders." + namefield[SQLV],
-                        "Orders.ORDER_NUMBER = " + dr1["ORDER_NUMBER"].ToString(),
-                        dr1[SQLV.Split('.')[1]].ToString());
+                        AddressOrderFlowdownObject orderUpdate = new AddressOrderFlowdownObject("Orders." + namefield[nameColumn],
+                        "Orders.ORDER_NUMBER = " + orderRow["ORDER_NUMBER"].ToString(),
+                        orderRow[nameColumn.Split('.')[1]].ToString());
 
-                        _updateObjects.Add(UO);
+                        _updateObjects.Add(orderUpdate);
                     }
                 }
 
                 // Only the company name on badge 1 is copied to badges.
-                foreach (DataRow dr2 in SQL.SQLQuery(SqlString2.Replace("[TableField]", "Name.COMPANY").Replace("[Field]", "COMPANY")).Rows)
+                foreach (DataRow badgeRow in SQL.SQLQuery(badgesSql.Replace("[TableField]", "Name.COMPANY").Replace("[Field]", "COMPANY")).Rows)
                 {
-                    AddressOrderFlowdownObject UO2 = new AddressOrderFlowdownObject("Order_Badge.COMPANY",
-                    "Order_Badge.ORDER_NUMBER = " + dr2["ORDER_NUMBER"].ToString() + " AND Order_Badge.BADGE_NUMBER = 1",
-                    dr2["COMPANY"].ToString());
+                    AddressOrderFlowdownObject badgeUpdate = new AddressOrderFlowdownObject("Order_Badge.COMPANY",
+                    "Order_Badge.ORDER_NUMBER = " + badgeRow["ORDER_NUMBER"].ToString() + " AND Order_Badge.BADGE_NUMBER = 1",
+                    badgeRow["COMPANY"].ToString());
 
-                    _updateObjects.Add(UO2);
+                    _updateObjects.Add(badgeUpdate);
                 }
             }
         }

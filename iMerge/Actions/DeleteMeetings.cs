@@ -159,15 +159,15 @@ namespace iMerge.Actions
             DataTable tableForMerge = Utility.GetMeetingsForID(mergeToID);
             if (tableForMerge.Rows.Count == 0)
                 return true;
-            foreach (DataRow rVal in tableForDup.Rows)
+            foreach (DataRow dupRow in tableForDup.Rows)
             {
-                foreach (DataRow rVal2 in tableForMerge.Rows)
+                foreach (DataRow mergeRow in tableForMerge.Rows)
                 {
                     // Matches by the string form of the value.
-                    if (rVal[0].ToString() == rVal2[0].ToString())
+                    if (dupRow[0].ToString() == mergeRow[0].ToString())
                     {
-                        _oldOrderIDs.Add(double.Parse(rVal[1].ToString()));
-                        _newOrderIDs.Add(double.Parse(rVal2[1].ToString()));
+                        _oldOrderIDs.Add(double.Parse(dupRow[1].ToString()));
+                        _newOrderIDs.Add(double.Parse(mergeRow[1].ToString()));
                     }
                 }
             }
