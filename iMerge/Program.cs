@@ -37,18 +37,17 @@ namespace iMerge
             LoginManager.Login(null, null, imisURL, dataSource, username, false);
 
             LicenseManager.CheckLicenseWithRemote(null, false, null, false);            
-            // Despite the variable name, this holds the signed-in token's user name.
-            var iMISPassword = ZENLELIX.Core.Login.LoginService.CurrentToken.iMISInfo.Username;
+            var iMISUserName = ZENLELIX.Core.Login.LoginService.CurrentToken.iMISInfo.Username;
             var iMISConnection = ZENLELIX.Core.Login.LoginService.CurrentToken.DatabaseInfo.GetConnectionString();
 
-            var IsDebugMode = false;
+            var isDebugMode = false;
 
             // Switch match ignores case, so "/DEBUG" also enables debug mode.
             foreach (var arg in args)
             {
                 if (arg.ToLower() == "/debug")
                 {
-                    IsDebugMode = true;
+                    isDebugMode = true;
                 }
             }
            
@@ -63,7 +62,7 @@ namespace iMerge
                     var oleDbString = new Registry("iMerge").GetKey("ADODBC");
                     // Run blocks until the form closes; an ObjectDisposedException thrown
                     // meanwhile is swallowed so the program exits quietly.
-                    Application.Run(new iMergeForm(iMISConnection, oleDbString, iMISPassword, IsDebugMode));
+                    Application.Run(new iMergeForm(iMISConnection, oleDbString, iMISUserName, isDebugMode));
                 }
                 catch (ObjectDisposedException)
                 {
